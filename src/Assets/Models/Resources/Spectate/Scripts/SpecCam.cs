@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SpecCam : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

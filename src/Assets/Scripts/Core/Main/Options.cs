@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Options : MonoBehaviour
+{
+    public Text FpsText;
+    private float deltaTime = 0.0f;
+
+	void Awake ()
+    {
+        Application.targetFrameRate = 196;
+	}
+
+    void LateUpdate()
+    {
+        deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+        double msec1 = deltaTime * 1000.0f;
+        double msec = System.Math.Round(msec1, 1);
+        double fps1 = 1.0f / deltaTime;
+        double fps = System.Math.Round(fps1,0);
+        FpsText.text = "Fps: " + fps + " (" +  msec + " ms)" ;
+    }
+}

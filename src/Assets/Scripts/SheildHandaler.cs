@@ -1,0 +1,844 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Networking;
+
+public class SheildHandaler : NetworkBehaviour
+{
+    [SyncVar]
+    public bool shieldoutf;
+    [SyncVar]
+    public bool shieldoutl;
+    [SyncVar]
+    public bool shieldoutr;
+    public Vector3 forwardV = new Vector3(0, 0, -0.3f);
+    public Vector3 backV = new Vector3(0, 0, -0.43f);
+    public Vector3 leftV = new Vector3(-0.43f, 0, -0.2f);
+    public Vector3 rightV = new Vector3(0.43f, 0, -0.2f);
+    public Vector3 forwardQ = new Vector3(0, 180, 0);
+    public Vector3 backQ = new Vector3(0, 0, 0);
+    public Vector3 leftQ = new Vector3(0, 90, 0);
+    public Vector3 rightQ = new Vector3(0, -90, 0);
+    public CharacterController cc;
+    public GameObject[] gosToWeaponLayer;
+    public bool hasShield;
+    [SerializeField]
+    private Pistol_Shoot pistolScript;
+    [SerializeField]
+    private Shotgun_Shoot shotgunScript;
+    [SerializeField]
+    private LMG_Shoot lmgScript;
+    [SerializeField]
+    private SMG_Shoot smgScript;
+    [SerializeField]
+    private PlayerStats playerStats;
+    [SerializeField]
+    private WeaponSelect WeaponSelectScript;
+    public GameObject[] shields;
+    public PlayerFlag playerFlag;
+    [SyncVar]
+    public string shieldName;
+    public int shieldIndex;
+    public KnockAbility knockHitBox;
+    public GameObject placeAbleP;
+    public GameObject placeAbleG;
+    public NickController nickController;
+    public GameObject placedGO;
+    [SyncVar]
+    public int absorbCharge;
+    public InputManager inputManager;
+    public LayerMask mask;
+    private bool sameShot;
+    public LineRenderer laser;
+    public LaserMan laserMan;
+    public GameObject hitInd;
+    public GameObject ShieldHit;
+    public bool canControl = true;
+    public bool notRespawning = true;
+    public Text chargeText;
+    public GameObject ChargeUI;
+
+    void Start()
+    {
+        if (isLocalPlayer)
+        {
+            foreach (GameObject gogo in gosToWeaponLayer)
+            {
+                gogo.layer = 10;
+            }
+        }
+    }
+    void Update()
+    {
+        if (absorbCharge > 6)
+        {
+            absorbCharge = 6;
+        }
+        if (hasShield && isLocalPlayer)
+        {
+            if (shieldName == "absorb")
+            {
+                chargeText.text = absorbCharge.ToString();
+            }
+            if (Input.GetButtonDown("Fire3") && playerFlag.hasCarryFlag == false && canControl)
+            {
+                CmdShieldPos(0);
+            }
+            if (Input.GetButtonDown("sleft") && canControl)
+            {
+                CmdShieldPos(1);
+            }
+            if (Input.GetButtonDown("sright")&& canControl)
+            {
+                CmdShieldPos(2);
+            }
+            if (Input.GetMouseButtonDown(1) && shieldoutf && canControl)
+            {
+                if (shieldName == "knock")
+                {
+                    knockHitBox.enabled = true;
+                }
+                if (shieldName == "place")
+                {
+                    Vector3 replacePos = shields[2].transform.position;
+                    Quaternion replaceRot = shields[2].transform.rotation;
+                    string newName = gameObject.name + "place";
+                    CmdplaceAble(replacePos, replaceRot, newName);
+                }
+                if(shieldName == "clone")
+                {
+                    CmdUseCloneCharge();
+                }
+            }
+            else if (Input.GetMouseButtonUp(1) && canControl && shieldName == "knock")
+            {
+                knockHitBox.enabled = false;
+            }
+            if (Input.GetMouseButtonDown(1)&& canControl)
+            {
+                if(shieldName == "capture")
+                {
+                    CmdChargeUse();
+                }
+                if (shieldName == "speed")
+                {
+                    nickController.SpeedChargeUse();
+                }
+                if (shieldName == "absorb")
+                {
+                    CmdAbsorbChargeUse();
+                }
+            }
+        }
+    }
+
+    [Command]
+    void CmdUseCloneCharge()
+    {
+        playerStats.ClonerChargeUse();
+    }
+    [ServerCallback]
+    void LateUpdate()
+    {
+        if (shieldoutf && playerFlag.hasCarryFlag)
+        {
+            pickUpFlag();
+        }
+    }
+    [Command]
+    void CmdChargeUse()
+    {
+        playerStats.ChargeUse();
+    }
+    [Command]
+    void CmdAbsorbChargeUse()
+    {
+        if (absorbCharge > 0)
+        {
+            inputManager.AbsorbCharge(WeaponSelectScript.CurrentWeapon, absorbCharge);
+            absorbCharge = 0;
+        }
+    }
+    [Command]
+    void CmdShieldPos(int button)
+    {
+        if (button == 0)
+        {
+            if (!shieldoutf)
+            {
+                shieldoutl = false;
+                shieldoutr = false;
+                shieldoutf = true;
+                RpcShieldFront();
+            }
+            else
+            {
+                shieldoutf = false;
+                shieldoutl = false;
+                shieldoutr = false;
+                RpcShieldBack();
+            }
+        }
+        if (button == 1)
+        {
+            if (!shieldoutl)
+            {
+                shieldoutf = false;
+                shieldoutr = false;
+                shieldoutl = true;
+                RpcShieldLeft();
+            }
+            else
+            {
+                shieldoutf = false;
+                shieldoutl = false;
+                shieldoutr = false;
+                RpcShieldBack();
+            }
+        }
+        if (button == 2)
+        {
+            if (!shieldoutr)
+            {
+                shieldoutf = false;
+                shieldoutl = false;
+                shieldoutr = true;
+                RpcShieldRight();
+            }
+            else
+            {
+                shieldoutf = false;
+                shieldoutl = false;
+                shieldoutr = false;
+                RpcShieldBack();
+            }
+        }
+    }
+    [Command]
+    public void CmdShieldFront()
+    {
+        shieldoutl = false;
+        shieldoutr = false;
+        shieldoutf = true;
+        RpcShieldFront();
+    }
+    [Command]
+    public void CmdShieldBack()
+    {
+        shieldoutf = false;
+        shieldoutl = false;
+        shieldoutr = false;
+        RpcShieldBack();
+    }
+    [ClientRpc]
+    public void RpcCreateReflect(Vector3 hitPoint, int damage, string gunName)
+    {
+        if (isLocalPlayer)
+        {
+            sameShot = true;
+            Ray ray2 = new Ray(hitPoint, gameObject.transform.forward);
+            RaycastHit hit;
+            if (Physics.Raycast(ray2, out hit, 1000, mask))
+            {
+                Hit(hit, damage, gunName);
+                LaserBeam(hit, hitPoint);
+                CmdGunShot(hit.point, gunName);
+            }
+        }
+    }
+    void Hit(RaycastHit hit, int dmg, string gunName)
+    {
+        if (hit.collider.name == "BlueCarl")
+        {
+            string nameP = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitPlayer(nameP, dmg);
+            hitInd.SetActive(true);
+            StartCoroutine("hitIndi", 0.15f);
+
+        }
+        if (hit.collider.tag == "clone")
+        {
+            string owner = hit.collider.gameObject.GetComponentInParent<CloneMovement>().owner;
+            CmdHitClone(owner);
+            hitInd.SetActive(true);
+            StartCoroutine("hitIndi", 0.15f);
+        }
+        if (hit.collider.tag == "cloneS")
+        {
+            ShieldHit.SetActive(true);
+            StartCoroutine("sHitIndi", 0.15f);
+        }
+        if (hit.collider.tag == "shield")
+        {
+            string nameP = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitShield(nameP, dmg);
+            ShieldHit.SetActive(true);
+            StartCoroutine("sHitIndi", 0.15f);
+            if (hit.collider.gameObject.name == "slower")
+            {
+                if (!hit.collider.GetComponentInParent<SheildHandaler>().IsOnBack())
+                {
+                    nickController.slower();
+                }
+            }
+            if(hit.collider.gameObject.name == "absorb")
+            {
+                if(hit.collider.GetComponentInParent<SheildHandaler>().absorbCharge < 6)
+                {
+                    if (sameShot)
+                    {
+                        sameShot = false;
+                        if (!hit.collider.GetComponentInParent<SheildHandaler>().IsOnBack())
+                        {
+                            CmdAddAbsorbCharge(nameP);
+                        }
+                    }
+                }
+            }
+            if(hit.collider.gameObject.name == "life")
+            {
+                CmdLifeShieldHit(dmg, nameP);
+            }
+            if (hit.collider.gameObject.name == "reflect")
+            {
+                if (hit.collider.GetComponentInParent<SheildHandaler>().shieldoutf == true)
+                {
+                    CmdReflectHit(nameP, hit.point, dmg, gunName);
+                }
+            }
+        }
+        if (hit.collider.tag == "placedShield")
+        {
+            ShieldHit.SetActive(true);
+            StartCoroutine("sHitIndi", 0.15f);
+            CmdHitPlaceAble(hit.collider.gameObject.name, dmg);
+        }
+    }
+    [Command]
+    void CmdHitClone(string owner)
+    {
+        GameObject Owner = GameObject.Find(owner);
+        Owner.GetComponent<PlayerStats>().DestroyClone();
+    }
+    [Command]
+    void CmdLifeShieldHit(int dmg, string playerNme)
+    {
+        GameObject playerPass = GameObject.Find(playerNme);
+        PlayerStats playStat = playerPass.GetComponent<PlayerStats>();
+        playStat.currentHealth = playStat.currentHealth + (dmg/2);
+    }
+    [Command]
+    void CmdReflectHit(string name, Vector3 hitPoint, int damage, string gunName)
+    {
+        GameObject shieldUser = GameObject.Find(name);
+        int halfDmg = damage / 2;
+        shieldUser.GetComponent<SheildHandaler>().RpcCreateReflect(hitPoint, halfDmg, gunName);
+    }
+    [Command]
+    void CmdAddAbsorbCharge(string name)
+    {
+        GameObject Owner = GameObject.Find(name);
+        SheildHandaler Owners = Owner.GetComponent<SheildHandaler>();
+        Owners.absorbCharge = Owners.absorbCharge + 1;
+    }
+    void LaserBeam(RaycastHit hit, Vector3 hit2)
+    {
+        laser.SetPosition(0, hit2);
+        laser.SetPosition(1, hit.point);
+        laser.enabled = true;
+        StartCoroutine(laserTime());
+    }
+    [Command]
+    public void CmdHitPlayer(string playerName, int damage)
+    {
+        GameObject playerPass = GameObject.Find(playerName);
+        playerPass.GetComponent<PlayerStats>().TakeDamage(damage, gameObject.name);
+    }
+    [Command]
+    public void CmdHitShield(string playerName, int damage)
+    {
+        GameObject playerPass = GameObject.Find(playerName);
+        playerPass.GetComponent<PlayerStats>().ShieldTakeDamage(damage);
+    }
+    [Command]
+    public void CmdHitPlaceAble(string playerName, int damage)
+    {
+        GameObject playerPass = GameObject.Find(playerName);
+        GameObject placer = playerPass.GetComponent<PlaceableShield>().placer;
+        placer.GetComponent<PlayerStats>().placeAbleTakeDmg(damage);
+    }
+    [Command]
+    void CmdGunShot(Vector3 hitPoint, string gunName)
+    {
+        laserMan.CallReceiveShot(hitPoint, gunName);
+    }
+    IEnumerator hitIndi(float s)
+    {
+        yield return new WaitForSeconds(s);
+        hitInd.SetActive(false);
+    }
+    IEnumerator sHitIndi(float s)
+    {
+        yield return new WaitForSeconds(s);
+        ShieldHit.SetActive(false);
+    }
+    IEnumerator laserTime()
+    {
+        yield return new WaitForSeconds(0.2f);
+        laser.enabled = false;
+    }
+    [ClientRpc]
+    public void RpcShieldFront()
+    {
+        if (isLocalPlayer)
+        {
+            if (playerFlag.hasCarryFlag == false)
+            {
+                string currentWeapon = WeaponSelectScript.CurrentWeapon;
+                if (currentWeapon == "pistol")
+                {
+                    pistolScript.noGun();
+                    pistolScript.bulletDev = 0;
+                }
+                if (currentWeapon == "shotgun")
+                {
+                    shotgunScript.noGun();
+                    shotgunScript.bulletDev = 0;
+                }
+                if (currentWeapon == "lmg")
+                {
+                    lmgScript.noGun();
+                    lmgScript.bulletDev = 0;
+                }
+                if (currentWeapon == "smg")
+                {
+                    smgScript.noGun();
+                    smgScript.bulletDev = 0;
+                }
+                shields[shieldIndex].transform.localPosition = forwardV;
+                shields[shieldIndex].transform.localEulerAngles = forwardQ;
+            }
+            else
+            {
+                CmdFailedForwardTest();
+            }
+        }
+        else
+        {
+            OPShieldPos(forwardV, forwardQ, true);
+        }
+    }
+    [Command]
+    void CmdFailedForwardTest()
+    {
+        shieldoutf = false;
+        shieldoutr = false;
+        shieldoutl = false;
+    }
+    [ClientRpc]
+    public void RpcShieldBack()
+    {
+        if (isLocalPlayer)
+        {
+            string currentWeapon = WeaponSelectScript.CurrentWeapon;
+            if (currentWeapon == "pistol")
+            {
+                pistolScript.Gun();
+                pistolScript.bulletDev = 0;
+            }
+            if (currentWeapon == "shotgun")
+            {
+                shotgunScript.Gun();
+                shotgunScript.bulletDev = 0;
+            }
+            if (currentWeapon == "lmg")
+            {
+                lmgScript.Gun();
+                lmgScript.bulletDev = 0;
+            }
+            if (currentWeapon == "smg")
+            {
+                smgScript.Gun();
+                smgScript.bulletDev = 0;
+            }
+            shields[shieldIndex].transform.localPosition = backV;
+            shields[shieldIndex].transform.localEulerAngles = backQ;
+        }
+        else
+        {
+            OPShieldPos(backV, backQ, false);
+        }
+    }
+    [ClientRpc]
+    public void RpcShieldRight()
+    {
+        if (isLocalPlayer)
+        {
+            string currentWeapon = WeaponSelectScript.CurrentWeapon;
+            if (currentWeapon == "pistol")
+            {
+                pistolScript.Gun();
+                pistolScript.bulletDev = 0.03f;
+            }
+            if (currentWeapon == "shotgun")
+            {
+                shotgunScript.Gun();
+                shotgunScript.bulletDev = 0.05f;
+            }
+            if (currentWeapon == "lmg")
+            {
+                lmgScript.Gun();
+                lmgScript.bulletDev = 0.04f;
+            }
+            if (currentWeapon == "smg")
+            {
+                smgScript.Gun();
+                smgScript.bulletDev = 0.05f;
+            }
+            shields[shieldIndex].transform.localPosition = rightV;
+            shields[shieldIndex].transform.localEulerAngles = rightQ;
+        }
+        else
+        {
+            OPShieldPos(rightV, rightQ, false);
+        }
+    }
+
+    [ClientRpc]
+    public void RpcShieldLeft()
+    {
+        if (isLocalPlayer)
+        {
+            string currentWeapon = WeaponSelectScript.CurrentWeapon;
+            if (currentWeapon == "pistol")
+            {
+                pistolScript.Gun();
+                pistolScript.bulletDev = 0.03f;
+            }
+            if (currentWeapon == "shotgun")
+            {
+                shotgunScript.Gun();
+                shotgunScript.bulletDev = 0.05f;
+            }
+            if (currentWeapon == "lmg")
+            {
+                lmgScript.Gun();
+                lmgScript.bulletDev = 0.04f;
+            }
+            if (currentWeapon == "smg")
+            {
+                smgScript.Gun();
+                smgScript.bulletDev = 0.05f;
+            }
+            shields[shieldIndex].transform.localPosition = leftV;
+            shields[shieldIndex].transform.localEulerAngles = leftQ;
+        }
+        else
+        {
+            OPShieldPos(leftV, leftQ, false);
+        }
+    }
+    public void OPShieldPos(Vector3 posi, Vector3 angll, bool isFrnt)
+    {
+        shields[shieldIndex].transform.localPosition = posi;
+        shields[shieldIndex].transform.localEulerAngles = angll;
+        if (isFrnt)
+        {
+            string currentWeapon = WeaponSelectScript.CurrentWeapon;
+            if (currentWeapon == "pistol")
+            {
+                pistolScript.noGunThird();
+            }
+            if (currentWeapon == "shotgun")
+            {
+                shotgunScript.noGunThird();
+            }
+            if (currentWeapon == "lmg")
+            {
+                lmgScript.noGunThird();
+            }
+            if (currentWeapon == "smg")
+            {
+                smgScript.noGunThird();
+            }
+        }
+        else
+        {
+            string currentWeapon = WeaponSelectScript.CurrentWeapon;
+            if (currentWeapon == "pistol")
+            {
+                pistolScript.GunThird();
+            }
+            if (currentWeapon == "shotgun")
+            {
+                shotgunScript.GunThird();
+            }
+            if (currentWeapon == "lmg")
+            {
+                lmgScript.GunThird();
+            }
+            if (currentWeapon == "smg")
+            {
+                smgScript.GunThird();
+            }
+        }
+    }
+    [Command]
+    public void CmdplaceAble(Vector3 pos, Quaternion rot, string name)
+    {
+        if (playerStats.currentShieldHealth > 0)
+        {
+            bool isPurple = GetComponent<PlayerFlag>().isRed;
+            playerStats.ShieldTakeDamage(300);
+            playerStats.placeAbleHealth = 300;
+            RpcplaceAble(pos, rot, isPurple, name);
+            placedGO = (GameObject)Instantiate(placeAbleP, pos, rot);
+            placedGO.GetComponentInChildren<PlaceableShield>().placer = gameObject;
+            placedGO.GetComponentInChildren<PlaceableShield>().gameObject.name = name;
+            WeaponSelectScript.SelectShieldDummy();
+        }
+    }
+    [ClientRpc]
+    void RpcHasShield()
+    {
+        if (isLocalPlayer)
+        {
+            hasShield = true;
+            shieldIndex = 0;
+        }
+    }
+    [ClientRpc]
+    public void RpcplaceAble(Vector3 pos, Quaternion rot, bool isPurple, string placedName)
+    {
+        if (isPurple)
+        {
+            playerStats.placeAble = (GameObject)Instantiate(placeAbleP, pos, rot);
+            playerStats.placeAble.GetComponentInChildren<PlaceableShield>().gameObject.name = placedName;
+        }
+        else
+        {
+            playerStats.placeAble = (GameObject)Instantiate(placeAbleG, pos, rot);
+            playerStats.placeAble.GetComponentInChildren<PlaceableShield>().gameObject.name = placedName;
+        }
+    }
+
+    public void sDie()
+    {
+        hasShield = false;
+        shields[shieldIndex].SetActive(false);
+        shields[shieldIndex].transform.localPosition = backV;
+        shields[shieldIndex].transform.localEulerAngles = backQ;
+        string currentW = WeaponSelectScript.CurrentWeapon;
+        if (currentW == "pistol")
+        {
+            pistolScript.Gun();
+            pistolScript.bulletDev = 0;
+        }
+        if (currentW == "shotgun")
+        {
+            shotgunScript.Gun();
+            shotgunScript.bulletDev = 0;
+        }
+        if (currentW == "lmg")
+        {
+            lmgScript.Gun();
+            lmgScript.bulletDev = 0;
+        }
+        if (currentW == "smg")
+        {
+            smgScript.Gun();
+            smgScript.bulletDev = 0;
+        }
+        if (isLocalPlayer == false)
+        {
+            if (currentW == "pistol")
+            {
+                pistolScript.GunThird();
+            }
+            if (currentW == "shotgun")
+            {
+                shotgunScript.GunThird();
+            }
+            if (currentW == "lmg")
+            {
+                lmgScript.GunThird();
+            }
+            if (currentW == "smg")
+            {
+                smgScript.GunThird();
+            }
+        }
+        if (notRespawning)
+        {
+            StartCoroutine(DoubleCheckHasGunAfterShieldDies(currentW));
+        }
+    }
+
+    IEnumerator DoubleCheckHasGunAfterShieldDies(string currentW)
+    {
+        yield return new WaitForSeconds(0.5f);
+        if (currentW == "pistol")
+        {
+            pistolScript.Gun();
+            pistolScript.bulletDev = 0;
+        }
+        if (currentW == "shotgun")
+        {
+            shotgunScript.Gun();
+            shotgunScript.bulletDev = 0;
+        }
+        if (currentW == "lmg")
+        {
+            lmgScript.Gun();
+            lmgScript.bulletDev = 0;
+        }
+        if (currentW == "smg")
+        {
+            smgScript.Gun();
+            smgScript.bulletDev = 0;
+        }
+        if (isLocalPlayer == false)
+        {
+            if (currentW == "pistol")
+            {
+                pistolScript.GunThird();
+            }
+            if (currentW == "shotgun")
+            {
+                shotgunScript.GunThird();
+            }
+            if (currentW == "lmg")
+            {
+                lmgScript.GunThird();
+            }
+            if (currentW == "smg")
+            {
+                smgScript.GunThird();
+            }
+        }
+    }
+    [ServerCallback]
+    public void DoShieldBack()
+    {
+        shieldoutf = false;
+        shieldoutl = false;
+        shieldoutr = false;
+        RpcShieldBack();
+    }
+    public void sAlive()
+    {
+        hasShield = true;
+        foreach(GameObject shield in shields)
+        {
+            shield.SetActive(false);
+        }
+        shields[shieldIndex].SetActive(true);
+        if (isLocalPlayer)
+        {
+            if (shieldName == "capture" || shieldName == "speed" || shieldName == "absorb" || shieldName == "clone")
+            {
+                ChargeUI.SetActive(true);
+            }
+            else
+            {
+                ChargeUI.SetActive(false);
+            }
+        }
+    }
+
+    public void shieldSelect(string sType, string sName)
+    {
+        shieldName = sName;
+        if (sName == "slower")
+        {
+            playerStats.trueName = "Slower";
+            playerStats.changeHealth(200);
+        }
+        if (sName == "capture")
+        {
+            playerStats.trueName = "Capturer";
+            playerStats.changeHealth(200);
+        }
+        if (sName == "knock")
+        {
+            playerStats.trueName = "Knock Back";
+            playerStats.changeHealth(250);
+        }
+        if (sName == "place")
+        {
+            playerStats.trueName = "Placeable";
+            playerStats.changeHealth(300);
+        }
+        if (sName == "speed")
+        {
+            playerStats.trueName = "Speedster";
+            playerStats.changeHealth(200);
+        }
+        if (sName == "dummy")
+        {
+            playerStats.trueName = "Mini";
+            playerStats.changeHealth(100);
+            RpcHasShield();
+        }
+        if (sName == "absorb")
+        {
+            playerStats.trueName = "Absorber";
+            playerStats.changeHealth(300);
+        }
+        if (sName == "reflect")
+        {
+            playerStats.trueName = "Reflector";
+            playerStats.changeHealth(250);
+        }
+        if (sName == "life")
+        {
+            playerStats.trueName = "Life Link";
+            playerStats.changeHealth(200);
+        }
+        if (sName == "clone")
+        {
+            playerStats.trueName = "Cloner";
+            playerStats.changeHealth(250);
+        }
+    }
+    [ServerCallback]
+    public void pickUpFlag()
+    {
+        if (shieldName == "capture")
+        {
+            playerStats.charges = playerStats.charges + 2;
+        }
+        if (shieldoutf)
+        {
+            shieldoutf = false;
+            shieldoutl = false;
+            shieldoutr = false;
+            RpcShieldBack();
+        }
+    }
+    public void changeShield(string sType){
+        if (sType == "shield1")
+        {
+            shieldIndex = 0;
+        }
+        if(sType == "shield2")
+        {
+            shieldIndex = 1;
+        }
+        if (sType == "shield3")
+        {
+            shieldIndex = 2;
+        }
+    }
+    public bool IsOnBack()
+    {
+        if (shieldoutf == false && shieldoutl == false && shieldoutr == false)
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+}

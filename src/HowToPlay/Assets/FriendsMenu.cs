@@ -1,0 +1,142 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System.Linq; //comes with .net 3.5+
+using UnityEngine.Networking;
+
+public class FriendsList : NetworkBehaviour {
+
+	public bool getFriends;
+	private string FriendURL = "http://games.example/Friends.php";
+	public string[] serverEntries;
+
+	public List<string> eachServer = new List<string>();
+	public List<string> serverPorts = new List<string>();
+	public List<string> serverNames = new List<string>();
+	public List<string> serverPlayers = new List<string>();
+
+
+	public GameObject serverSlot;
+	public GameObject serverContent;
+
+	public List<GameObject> serverSlots = new List<GameObject>();
+
+	void Start() {
+		if(isLocalPlayer){
+			
+			if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu") {
+				string username = "@" + GameObject.Find ("_AccountDetails").GetComponent<AccountDetails> ().accountName;
+				name = username;
+				CmdSendMMName (username);
+			}
+		}
+	}
+
+	[Command]
+	void CmdSendMMName(string nme){
+		name = nme;
+	}
+	void Update(){
+		if (getFriends) {
+			getFriends = false;
+			CmdGetFriends ();
+		}
+	}
+	[Command]
+	public void CmdGetFriends(){
+		StartCoroutine (GetF ());
+	}
+	IEnumerator GetF(){
+		WWWForm form = new WWWForm ();
+		form.AddField ("usernamePost", gameObject.name);
+		WWW www = new WWW (FriendURL, form);
+		yield return www;
+
+		RpcReceiveFriends (www.text);
+	}
+	[ClientRpc]
+	void RpcReceiveFriends(string myFriends){
+		Debug.Log (myFriends);
+	}
+
+	//client sends command which tells server to calculate and RPC all the information
+
+	//REFRESH SERVER LIST
+	//command -> client request -> ien -> server gets list and RPCs client server info
+	public void CallRefresh(){
+		CmdRefresh();
+	}
+	[Command]
+	void CmdRefresh(){
+		StartCoroutine (RRefresh ());
+	}
+	IEnumerator RRefresh(){
+		string RefreshURL = "http://games.example/GetServers.php";
+
+		WWWForm form2 = new WWWForm ();
+		form2.AddField ("getServersPost", "all");
+
+		WWW www2 = new WWW (RefreshURL, form2);
+		yield return www2;
+
+		RpcGetServers (www2.text);
+	}
+
+	[ClientRpc]
+	void RpcGetServers(string serverInfo){
+		//do all the client side business here
+
+		if (isLocalPlayer) {
+			eachServer.Clear ();
+			serverNames.Clear ();
+			serverPorts.Clear ();
+			serverPlayers.Clear ();
+
+			serverEntries = serverInfo.Split ('^');
+
+			int counter = 0;
+			foreach (string onePerson in serverEntries) {
+				if (onePerson != string.Empty) {
+					counter = counter + 1;
+				}
+				string[] tempArray = onePerson.Split ('~');
+				foreach (string newStr in tempArray) {
+					eachServer.Add (newStr);
+				}
+			}
+			int alternate = 0;
+			foreach (string smallline in eachServer) {
+				if (alternate == 0) {
+					serverPorts.Add (smallline);
+					alternate = 1;
+				} else if (alternate == 1) {
+					serverNames.Add (smallline);
+					alternate = 2;
+				} else if (alternate == 2) {
+					serverPlayers.Add (smallline);
+					alternate = 0;
+				}
+			}
+			InfoToUI (counter);
+
+		}
+	}
+	private void InfoToUI(int counter){
+		serverContent = GameObject.Find("Content");
+		serverSlots = serverContent.GetComponent<Slots>().AllServerSlots;
+		foreach(GameObject y in serverSlots){
+			y.SetActive (false);
+		}
+
+		int ef = counter;
+		for(int iy = counter ; iy > 0 ; iy--){
+
+			GameObject foundSlot = serverSlots[ef - iy];
+			foundSlot.SetActive (true);
+			foundSlot.name = iy.ToString();
+			foundSlot.GetComponent<ServerInfo> ().Infos (serverNames[iy - 1], serverPlayers[iy - 1], 1);
+			foundSlot.GetComponentInChildren<Button>().gameObject.name = serverPorts[iy -1];
+		}
+	}
+}
