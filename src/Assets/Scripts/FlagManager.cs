@@ -95,4 +95,9 @@ public class FlagManager : NetworkBehaviour {
 		PlayerGreenFlag.enabled = false;
 		GroundGreenFlag.enabled = false;
 	}
+
+	public bool NetworkhasBaseFlag {
+		get { return hasBaseFlag; }
+		set { hasBaseFlag = value; }
+	}
 }

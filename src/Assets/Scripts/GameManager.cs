@@ -656,4 +656,16 @@ public class GameManager : NetworkBehaviour
             GreenSlot2.text = string.Empty;
         }
     }
+
+    public int NetworkpurplePlayers
+    {
+        get { return purplePlayers; }
+        set { purplePlayers = value; }
+    }
+
+    public int NetworkgreenPlayers
+    {
+        get { return greenPlayers; }
+        set { greenPlayers = value; }
+    }
 }

@@ -349,4 +349,27 @@ public class PlayerFlag : NetworkBehaviour {
 		BlueCarryFlag.SetActive(false);
 		BlueCarryFlagFP.SetActive(false);
 	}
+
+	public bool NetworkhasCarryFlag {
+		get { return hasCarryFlag; }
+		set { hasCarryFlag = value; }
+	}
+
+	public bool NetworkisRed {
+		get { return isRed; }
+		set { isRed = value; }
+	}
+
+	public bool NetworkisBlue {
+		get { return isBlue; }
+		set { isBlue = value; }
+	}
+
+	public void CallRpcColor(string teamColor){
+		RpcColor(teamColor);
+	}
+
+	public void CallRpcNameTag(){
+		RpcNameTag();
+	}
 }

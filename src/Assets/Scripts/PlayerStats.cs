@@ -644,4 +644,22 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		kills = 0;
 		deaths = 0;
 	}
+
+	public int NetworkcurrentHealth {
+		get { return currentHealth; }
+		set { currentHealth = value; }
+	}
+
+	public int NetworkcurrentShieldHealth {
+		get { return currentShieldHealth; }
+		set { currentShieldHealth = value; }
+	}
+
+	public void CallRpcKillPlaceAble(){
+		RpcKillPlaceAble();
+	}
+
+	public void CallCmdSendKnockBack(string pName, Vector3 shieldRot){
+		CmdSendKnockBack(pName, shieldRot);
+	}
 }

@@ -841,4 +841,15 @@ public class SheildHandaler : NetworkBehaviour
             return false;
         }
     }
+
+    public int NetworkabsorbCharge
+    {
+        get { return absorbCharge; }
+        set { absorbCharge = value; }
+    }
+
+    public void CallRpcCreateReflect(Vector3 hitPoint, int damage, string gunName)
+    {
+        RpcCreateReflect(hitPoint, damage, gunName);
+    }
 }

@@ -54,4 +54,14 @@ public class Score : NetworkBehaviour {
 			WWW wwm = new WWW(AddGP_URL, GPform);
 		}
 	}
+
+	public int NetworkredScore {
+		get { return redScore; }
+		set { redScore = value; }
+	}
+
+	public int NetworkblueScore {
+		get { return blueScore; }
+		set { blueScore = value; }
+	}
 }

@@ -32,6 +32,13 @@ public class doors : NetworkBehaviour {
 		doorTrig.GetComponent<Animator>().SetBool("isOpen", false);
 	}
 
+	public void CallRpcOpenDoor(string doorName)
+	{
+		RpcOpenDoor (doorName);
+	}
 
-
+	public void CallRpcCloseDoor(string doorName)
+	{
+		RpcCloseDoor (doorName);
+	}
 }
