@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         None, Backspace, Tab, Return, Escape, Space, LeftShift, RightShift, LeftControl, LeftAlt,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0, Mouse1
     }
 
     public static class Input
@@ -29,8 +29,17 @@ namespace UnityEngine
         internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown.Clear(); mouseUp.Clear(); }
 
         /// <summary>Host side: a key goes down (Down for the next frame) or up (Up for the next frame).</summary>
-        public static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
-        public static void Release(KeyCode k) { if (held.Remove(k)) up.Add(k); }
+        public static void Press(KeyCode k)
+        {
+            if (k >= KeyCode.Mouse0) PressMouse(k - KeyCode.Mouse0);
+            else if (held.Add(k)) down.Add(k);
+        }
+
+        public static void Release(KeyCode k)
+        {
+            if (k >= KeyCode.Mouse0) ReleaseMouse(k - KeyCode.Mouse0);
+            else if (held.Remove(k)) up.Add(k);
+        }
         public static void PressMouse(int b) { if (mouseHeld.Add(b)) mouseDown.Add(b); }
         public static void ReleaseMouse(int b) { if (mouseHeld.Remove(b)) mouseUp.Add(b); }
         public static void SetAxis(string name, float value) { axes[name] = value; }
