@@ -121,7 +121,7 @@ namespace KombatKarlHost
         {
             GameObject root = Obj("Pickup", null, true, null, IgnoreRaycast);
             root.Box(new Vector3(3, 3, 3), true);
-            Obj("Model", root, true, null, IgnoreRaycast).Add<Rotate>();
+            Obj("Model", root, true, null, PickupLayer).Add<Rotate>();
             return root;
         }
     }

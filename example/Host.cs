@@ -7,6 +7,7 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static KombatKarlHost.Build;
 
 namespace KombatKarlHost
 {
@@ -22,6 +23,10 @@ namespace KombatKarlHost
             shown.Clear();
             Input.buttons = new Dictionary<string, KeyCode> { { "Jump", KeyCode.Space }, { "Fire3", KeyCode.LeftShift }, { "sleft", KeyCode.Q }, { "sright", KeyCode.E } };
             Input.keyAxes = new Dictionary<string, KeyCode[]> { { "Horizontal", new[] { KeyCode.A, KeyCode.D } }, { "Vertical", new[] { KeyCode.S, KeyCode.W } } };
+            foreach (int layer in new[] { LocalWeapon, HitBox, ShieldLayer, PickupLayer, LocalHitBox })
+                Physics.IgnoreLayerCollision(PlayerLayer, layer);
+            foreach (int layer in new[] { LocalWeapon, HitBox, ShieldLayer, LocalHitBox })
+                Physics.IgnoreLayerCollision(IgnoreRaycast, layer);
             SceneManager.sceneLoaded += Loaded;
             Menus.LoginServer();
             SceneManager.LoadScene("LoginMenu");

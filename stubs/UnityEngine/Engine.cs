@@ -40,7 +40,7 @@ namespace UnityEngine
             log.Clear(); exceptions = 0;
             Input.Clear(); PlayerPrefs.prefs.Clear(); Random.rng = new System.Random(1);
             Cursor.visible = true; Cursor.lockState = CursorLockMode.None; AudioListener.volume = 1;
-            Application.targetFrameRate = -1; UI.InputField.focused = null; Physics.contacts.Clear();
+            Application.targetFrameRate = -1; UI.InputField.focused = null; Physics.contacts.Clear(); Physics.ignored.Clear();
             SceneManager.sceneLoaded = null; Networking.Net.Reset();
         }
 

@@ -146,6 +146,16 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static HashSet<string> contacts = new HashSet<string>();
+        internal static HashSet<int> ignored = new HashSet<int>();
+
+        /// <summary>The project's layer collision matrix: these two layers don't meet.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored.Add(layer1 * 32 + layer2);
+            ignored.Add(layer2 * 32 + layer1);
+        }
+
+        static bool Meet(Collider a, Collider b) { return !ignored.Contains(a.gameObject.layer * 32 + b.gameObject.layer); }
 
         static List<Collider> Live()
         {
@@ -164,7 +174,7 @@ namespace UnityEngine
         internal static List<Collider> Solids(Collider self)
         {
             GameObject root = Root(self);
-            return Live().FindAll(k => !k.isTrigger && Root(k) != root);
+            return Live().FindAll(k => !k.isTrigger && Root(k) != root && Meet(self, k));
         }
 
         static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
@@ -245,7 +255,7 @@ namespace UnityEngine
             foreach (Collider trigger in live.FindAll(k => k.isTrigger))
                 foreach (Collider mover in live.FindAll(k => k is CharacterController || k.attachedRigidbody != null))
                 {
-                    if (mover == trigger || Root(mover) == Root(trigger) || !trigger.Live || !mover.Live) continue;
+                    if (mover == trigger || Root(mover) == Root(trigger) || !Meet(mover, trigger) || !trigger.Live || !mover.Live) continue;
                     Vector3 amin, amax, bmin, bmax;
                     trigger.Bounds(out amin, out amax);
                     mover.Bounds(out bmin, out bmax);

@@ -620,6 +620,7 @@ public class SheildHandaler : NetworkBehaviour
             playerStats.placeAble = (GameObject)Instantiate(placeAbleG, pos, rot);
             playerStats.placeAble.GetComponentInChildren<PlaceableShield>().gameObject.name = placedName;
         }
+        playerStats.placeAble.GetComponentInChildren<PlaceableShield>().placer = gameObject;
     }
 
     public void sDie()
