@@ -13,7 +13,6 @@ namespace KombatKarlHost
         {
             Solid("Ground", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 160), Ground);
             Solid("Die", new Vector3(60, -10, 0), new Vector3(20, 1, 160));
-            Solid("Ground", new Vector3(60, -30.5f, 0), new Vector3(20, 1, 160), Ground);
             Solid("RedBase", new Vector3(-40, 0.05f, 0), new Vector3(8, 0.1f, 8), 0, "redbase");
             Solid("BlueBase", new Vector3(40, 0.05f, 0), new Vector3(8, 0.1f, 8), 0, "bluebase");
             GameObject purpleSpawn = Obj("PurpleSpawn").At(-40, 1.1f, 0);
@@ -91,9 +90,9 @@ namespace KombatKarlHost
             GameObject root = Obj(name).At(50, 0, z);
             BridgeMover mover = root.Add<BridgeMover>();
             mover.MiddlePieces = Obj("MiddlePieces", root);
-            Solid("Deck", new Vector3(10, -0.5f, 0), new Vector3(20, 1, 4), 0, null, mover.MiddlePieces);
+            Solid("Ground", new Vector3(10, -0.5f, 0), new Vector3(20, 1, 4), Ground, null, mover.MiddlePieces);
             mover.EndPieces = Obj("EndPieces", root);
-            Solid("End", new Vector3(20, -0.5f, 0), new Vector3(1, 1, 4), 0, null, mover.EndPieces);
+            Solid("Ground", new Vector3(20, -0.5f, 0), new Vector3(1, 1, 4), Ground, null, mover.EndPieces);
             mover.EndCap = Obj("EndCap", root, false);
             mover.buttonSource = root.Add<AudioSource>();
             mover.scaleIntensity = 0.5f;

@@ -78,11 +78,13 @@ namespace UnityEngine
             return list;
         }
 
+        // The loaded scene before DontDestroyOnLoad ones, and objects not being destroyed before those that are.
         internal static GameObject FindObject(Predicate<GameObject> match)
         {
-            foreach (bool persistent in new[] { false, true })
-                foreach (GameObject g in objects)
-                    if (!g.dying && Persistent(g) == persistent && g.activeInHierarchy && match(g)) return g;
+            foreach (bool dying in new[] { false, true })
+                foreach (bool persistent in new[] { false, true })
+                    foreach (GameObject g in objects)
+                        if (g.dying == dying && Persistent(g) == persistent && g.activeInHierarchy && match(g)) return g;
             return null;
         }
 

@@ -229,7 +229,7 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        // Falling rigidbodies stop on solid colliders (OnCollisionEnter on first contact); triggers send
+        // Falling rigidbodies stop on the solid colliders they meet (OnCollisionEnter on first contact); triggers send
         // OnTriggerEnter on the first frame they overlap a moving collider and OnTriggerStay every frame.
         internal static void Step()
         {
@@ -239,9 +239,12 @@ namespace UnityEngine
                 if (rb.isKinematic || !rb.useGravity) continue;
                 rb.velocity = rb.velocity + gravity * Engine.FrameTime;
                 Vector3 move = rb.velocity * Engine.FrameTime;
+                List<Collider> owns = Live().FindAll(k => !k.isTrigger && k.attachedRigidbody == rb);
+                var before = new List<Collider>();
+                foreach (Collider own in owns) before.AddRange(Overlaps(own, Vector3.zero));
                 rb.transform.position = rb.transform.position + move;
-                foreach (Collider own in Live().FindAll(k => !k.isTrigger && k.attachedRigidbody == rb))
-                    foreach (Collider other in Overlaps(own, Vector3.zero))
+                foreach (Collider own in owns)
+                    foreach (Collider other in Overlaps(own, Vector3.zero).FindAll(k => !before.Contains(k)))
                     {
                         if (rb.velocity != Vector3.zero) { rb.transform.position = rb.transform.position - move; rb.velocity = Vector3.zero; }
                         string key = own.GetHashCode() + ":" + other.GetHashCode();

@@ -10,6 +10,7 @@ public class DevConsole : NetworkBehaviour
 
     public void SendConsoleCommand(string command)
     {
+        if (!command.Contains(" ")) command = command + " ";
         string curCommand = string.Empty;
         for (int i = 0; i < command.Length; i++)
         {
