@@ -41,6 +41,7 @@ namespace KombatKarlHost
 
             Camera fpCam = Cam("PlayerCam", root, false, "MainCamera", true);
             fpCam.transform.localPosition = new Vector3(0, 0.7f, 0);
+            fpCam.fieldOfView = 85;
             fpCam.GetComponent<AudioListener>().enabled = false;
             Camera karlCam = Cam("KarlCam", fpCam.gameObject, false, null);
             Cam("SpecCam", root, false, null).gameObject.At(0, 0.7f, 0).Add<SpecCam>();

@@ -89,11 +89,12 @@ namespace KombatKarl.Tests
         [Fact]
         public void J27_Slower_SlowsWhoShootsItsFront()
         {
-            GameObject me = Deployed();
+            GameObject me = Deployed(shield: "Life");
             Target(-35, front: true);
-            Act("mouse 0");
+            Act("mouse 0", "wait 0.3");
             Assert.Equal(10, me.GetComponent<NickController>().movementSpeed);
-            Act("wait 2.3");
+            Assert.True(me.GetComponent<NickController>().playerCam.fieldOfView < 80);
+            Act("wait 2");
             Assert.Equal(14, me.GetComponent<NickController>().movementSpeed);
         }
 
