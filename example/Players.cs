@@ -157,39 +157,30 @@ namespace KombatKarlHost
             Animator gunAnim = fpCam.gameObject.Add<Animator>();
             AudioSource reloadSound = fpCam.gameObject.Add<AudioSource>();
 
-            pistol.gunModel = fp[0]; pistol.thirdGunModel = op[0]; pistol.laserOrigin = fpMuzzle[0];
+            Behaviour[] gunScripts = { pistol, shotgun, lmg, smg };
+            object[] shared = { "crosshair", crosshair, "hitInd", hitInd, "ShieldHit", shieldHit, "playerCam", fpCam.transform,
+                "nickController", nick, "shootAnim", gunAnim, "mask", GunMask, "laser", laser, "laserMan", laserMan, "ShieldHand", shield,
+                "ammoSlider", ammoSlider, "ammoText", ammoText, "aS", sound, "aSReload", reloadSound, "reload", Clip("reload") };
+            for (int i = 0; i < 4; i++)
+            {
+                for (int j = 0; j < shared.Length; j += 2) Set(gunScripts[i], (string)shared[j], shared[j + 1]);
+                Set(gunScripts[i], "gunModel", fp[i]);
+                Set(gunScripts[i], "thirdGunModel", op[i]);
+                Set(gunScripts[i], "laserOrigin", fpMuzzle[i]);
+                gunScripts[i].enabled = false;
+            }
             pistol.damage = 25; pistol.fireRate = 0.4f; pistol.burstFireRate = 0.1f; pistol.reloadTime = 1.5f; pistol.maxAmmo = 12;
             pistol.recoilTime = 0.1f; pistol.vertRecoilEachShot = Each(12, 5); pistol.horizRecoilEachShot = Each(12, 1);
-            pistol.crosshair = crosshair; pistol.hitInd = hitInd; pistol.ShieldHit = shieldHit; pistol.playerCam = fpCam.transform;
-            pistol.nickController = nick; pistol.shootAnim = gunAnim; pistol.mask = GunMask; pistol.laser = laser;
-            pistol.laserMan = laserMan; pistol.ShieldHand = shield; pistol.ammoSlider = ammoSlider; pistol.ammoText = ammoText;
-            pistol.aS = sound; pistol.aSReload = reloadSound; pistol.shot = Clip("pistolShot"); pistol.reload = Clip("reload");
-
-            shotgun.gunModel = fp[1]; shotgun.thirdGunModel = op[1]; shotgun.laserOrigin = fpMuzzle[1];
+            pistol.shot = Clip("pistolShot");
             shotgun.damage = 10; shotgun.damagef = 5; shotgun.shootTimes = 6; shotgun.fireRate = 0.9f; shotgun.reloadTime = 2; shotgun.maxAmmo = 6;
             shotgun.recoilTime = 0.15f; shotgun.vertRecoilEachShot = Each(6, 10); shotgun.horizRecoilEachShot = Each(6, 2);
-            shotgun.crosshair = crosshair; shotgun.hitInd = hitInd; shotgun.ShieldHit = shieldHit; shotgun.playerCam = fpCam.transform;
-            shotgun.nickController = nick; shotgun.shootAnim = gunAnim; shotgun.mask = GunMask; shotgun.laser = laser;
-            shotgun.laserMan = laserMan; shotgun.ShieldHand = shield; shotgun.ammoSlider = ammoSlider; shotgun.ammoText = ammoText;
-            shotgun.aS = sound; shotgun.aSReload = reloadSound; shotgun.shot = Clip("shotgunShot"); shotgun.reload = Clip("reload");
-
-            lmg.gunModel = fp[2]; lmg.thirdGunModel = op[2]; lmg.laserOrigin = fpMuzzle[2];
+            shotgun.shot = Clip("shotgunShot");
             lmg.damage = 10; lmg.fireRate = 0.1f; lmg.reloadTime = 3; lmg.maxAmmo = 50;
             lmg.recoilTime = 0.05f; lmg.vertRecoilEachShot = Each(50, 2); lmg.horizRecoilEachShot = Each(50, 1);
-            lmg.crosshair = crosshair; lmg.hitInd = hitInd; lmg.ShieldHit = shieldHit; lmg.playerCam = fpCam.transform;
-            lmg.nickController = nick; lmg.shootAnim = gunAnim; lmg.mask = GunMask; lmg.laser = laser;
-            lmg.laserMan = laserMan; lmg.ShieldHand = shield; lmg.ammoSlider = ammoSlider; lmg.ammoText = ammoText;
-            lmg.aS = sound; lmg.aSReload = reloadSound; lmg.shots = Clips("lmgShot", 4); lmg.reload = Clip("reload");
-
-            smg.gunModel = fp[3]; smg.thirdGunModel = op[3]; smg.laserOrigin = fpMuzzle[3];
+            lmg.shots = Clips("lmgShot", 4);
             smg.damage = 6; smg.fireRate = 0.06f; smg.reloadTime = 1.5f; smg.maxAmmo = 30;
             smg.recoilTime = 0.05f; smg.vertRecoilEachShot = Each(30, 1); smg.horizRecoilEachShot = Each(30, 1);
-            smg.crosshair = crosshair; smg.hitInd = hitInd; smg.ShieldHit = shieldHit; smg.playerCam = fpCam.transform;
-            smg.nickController = nick; smg.shootAnim = gunAnim; smg.mask = GunMask; smg.laser = laser;
-            smg.laserMan = laserMan; smg.ShieldHand = shield; smg.ammoSlider = ammoSlider; smg.ammoText = ammoText;
-            smg.aS = sound; smg.aSReload = reloadSound; smg.shots = Clips("smgShot", 11); smg.reload = Clip("reload");
-
-            foreach (Behaviour gun in new Behaviour[] { pistol, shotgun, lmg, smg }) gun.enabled = false;
+            smg.shots = Clips("smgShot", 11);
             select.GunScripts = new Behaviour[] { pistol, pistol, shotgun, lmg, smg };
 
             laserMan.laser = laser;

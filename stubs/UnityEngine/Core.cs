@@ -226,7 +226,6 @@ namespace UnityEngine
         Quaternion lr = Quaternion.identity;
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform p, bool worldPositionStays)

@@ -175,7 +175,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     object v = f.GetValue(from);
                     bool copy;
                     object r = Remap(v, map, out copy);
@@ -275,7 +275,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message (private ones too), as Unity does; an exception is logged and the loop goes on.</summary>
-        public static void Send(Component c, string message, params object[] args)
+        internal static void Send(Component c, string message, params object[] args)
         {
             MethodInfo m = Method(c.GetType(), message, args.Length);
             if (m == null) return;
@@ -340,13 +340,6 @@ namespace UnityEngine
             if (scene != null) LoadNow(scene);
             FlushDestroys();
             Input.EndFrame();
-        }
-
-        /// <summary>Steps frames for that many seconds of game time.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames && !quit; i++) Step();
         }
 
         static void LoadNow(string scene)

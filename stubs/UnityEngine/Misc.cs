@@ -74,7 +74,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.FrameTime; } }
-        public static float time { get { return (float)Engine.time; } }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -175,7 +174,6 @@ namespace UnityEngine
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
-        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
         public void Play(string stateName) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state }; }
     }
@@ -205,8 +203,6 @@ namespace UnityEngine
             }
             set { m_Material = value; own = false; }
         }
-
-        public Material sharedMaterial { get { return m_Material; } }
     }
 
     public class MeshRenderer : Renderer { }

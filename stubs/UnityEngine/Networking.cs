@@ -34,11 +34,10 @@ namespace UnityEngine.Networking
         internal static Dictionary<int, NetworkManager> servers = new Dictionary<int, NetworkManager>();
         internal static Dictionary<uint, NetworkIdentity> identities = new Dictionary<uint, NetworkIdentity>();
         internal static uint nextId;
-        internal static int nextConnection;
 
         internal static void Reset()
         {
-            servers.Clear(); identities.Clear(); nextId = 0; nextConnection = 0; NetworkManager.singleton = null;
+            servers.Clear(); identities.Clear(); nextId = 0; NetworkManager.singleton = null;
         }
 
         internal static void Guard(Action a)
@@ -87,7 +86,6 @@ namespace UnityEngine.Networking
     public class NetworkConnection
     {
         public List<PlayerController> playerControllers = new List<PlayerController>();
-        public int connectionId;
         internal NetworkManager server;
         internal NetworkManager local;
 
@@ -104,16 +102,15 @@ namespace UnityEngine.Networking
         internal void Drop()
         {
             NetworkManager m = local;
-            if (m == null || m.client == null || m.client.connection != this) return;
+            if (m == null || m.client == null || m.client.conn != this) return;
             Net.Guard(() => m.OnClientDisconnect(this));
-            if (m.client != null && m.client.connection == this) m.client = null;
+            if (m.client != null && m.client.conn == this) m.client = null;
         }
     }
 
     public class NetworkClient
     {
         internal NetworkConnection conn;
-        public NetworkConnection connection { get { return conn; } }
         public int GetRTT() { return 0; }
 
         public static bool active
@@ -164,7 +161,7 @@ namespace UnityEngine.Networking
         /// sees it. It is no local player; what its client would send are its Commands, called directly.</summary>
         public static NetworkConnection ConnectRemote(int port)
         {
-            var conn = new NetworkConnection { connectionId = ++Net.nextConnection, server = Net.servers[port] };
+            var conn = new NetworkConnection { server = Net.servers[port] };
             Net.Join(conn.server, conn);
             return conn;
         }
@@ -210,7 +207,7 @@ namespace UnityEngine.Networking
         {
             NetworkManager server;
             Net.servers.TryGetValue(networkPort, out server);
-            var conn = new NetworkConnection { connectionId = ++Net.nextConnection, server = server, local = this };
+            var conn = new NetworkConnection { server = server, local = this };
             client = new NetworkClient { conn = conn };
             NetworkClient made = client;
             if (server == null) conn.Drop();

@@ -47,8 +47,6 @@ namespace UnityEngine
         }
     }
 
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
     public class CharacterController : Collider
     {
         public float height = 2f;
@@ -65,9 +63,8 @@ namespace UnityEngine
 
         // Moves sideways unless a solid collider is in the way, then up or down, landing on the highest
         // solid collider below; sends OnControllerColliderHit for what it touched.
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
-            CollisionFlags flags = CollisionFlags.None;
             var touched = new List<Collider>();
             Vector3 start = transform.position;
             Vector3 side = new Vector3(motion.x, 0, motion.z);
@@ -76,7 +73,7 @@ namespace UnityEngine
                 List<Collider> now = Physics.Overlaps(this, Vector3.zero);
                 List<Collider> blockers = Physics.Overlaps(this, side).FindAll(k => !now.Contains(k));
                 if (blockers.Count == 0) transform.position = start + side;
-                else { touched.AddRange(blockers); flags |= CollisionFlags.Sides; }
+                else touched.AddRange(blockers);
             }
             grounded = false;
             Vector3 c, h; Quaternion r;
@@ -98,24 +95,20 @@ namespace UnityEngine
             {
                 transform.position = new Vector3(p.x, p.y + edge - bottom, p.z);
                 grounded = true;
-                flags |= CollisionFlags.Below;
                 touched.Add(best);
             }
             else
             {
                 transform.position = new Vector3(p.x, p.y + edge - top, p.z);
-                flags |= CollisionFlags.Above;
                 touched.Add(best);
             }
             foreach (Collider k in touched)
-                Engine.SendAll(go, "OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = k });
-            return flags;
+                Engine.SendAll(go, "OnControllerColliderHit", new ControllerColliderHit { collider = k });
         }
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller;
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
     }
@@ -138,7 +131,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
