@@ -101,6 +101,9 @@ namespace KombatKarl.Tests
             Act("hold W", "hold Space", "wait 0.5", "release W", "release Space");
             Assert.InRange(me.transform.position.z, 4, 6);
             Assert.InRange(me.transform.position.y, 2, 3);
+            Act("hold W", "hold LeftShift", "hold LeftControl", "wait 0.5", "release W", "release LeftShift", "release LeftControl");
+            Assert.InRange(me.transform.position.z, 15, 17);
+            Assert.InRange(me.transform.position.y, 0.9f, 1.1f);
             Assert.Equal("Ping: 0 (ms)", Shown("LatencyText"));
             GameObject amy = Remote("amy", "green");
             Place(amy, 10, 10);

@@ -18,11 +18,13 @@ namespace KombatKarl.Tests
             Call(me.GetComponent<PlayerFlag>(), "CmdPickUpBaseFlag");
             Score.redScore = 2;
             me.GetComponent<PlayerStats>().kills = 3;
+            me.GetComponent<PlayerStats>().ShieldTakeDamage(50);
             Game.PurpleBridge();
             Act("wait 2.1");
             Say("/startround");
             Act("wait 1");
             Assert.Equal(new[] { 0, 0, 0 }, new[] { Score.redScore, me.GetComponent<PlayerStats>().kills, me.GetComponent<PlayerStats>().deaths });
+            Assert.Equal(200, me.GetComponent<PlayerStats>().currentShieldHealth);
             Assert.False(me.GetComponent<PlayerFlag>().hasCarryFlag);
             Assert.False(me.GetComponent<PlayerFlag>().isRed);
             Assert.True(Get<FlagManager>("Blue Flag").hasBaseFlag);

@@ -51,7 +51,7 @@ namespace KombatKarl.Tests
         public void J15_PickingATeamSetsSpawnColoursScoreboardAndUnlocks()
         {
             GameObject me = Arena("bob", 19);
-            Remote("amy", "purple");
+            GameObject amy = Remote("amy", "purple");
             Act("wait 1");
             Assert.Equal("Player Count: 1", Shown("PurplePlayerCount"));
             Act("click PurpleTeam", "wait 0.2");
@@ -63,6 +63,9 @@ namespace KombatKarl.Tests
             Assert.StartsWith("bob ", Game.PurpleSlot1.text);
             Assert.StartsWith("amy ", Game.PurpleSlot2.text);
             Assert.False(Find("ShieldTier9").GetComponent<Image>().enabled);
+            RemoteDeploy(amy, "pistol", "shield1", "slower", "utility");
+            Assert.Equal("amy", amy.GetComponent<PlayerSetup>().NameTag.text);
+            Assert.Equal(new Color(0.5f, 0, 0.5f).ToString(), amy.GetComponent<PlayerSetup>().NameTag.color.ToString());
         }
 
         [Fact]
