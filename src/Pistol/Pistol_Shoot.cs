@@ -262,18 +262,19 @@ public class Pistol_Shoot : NetworkBehaviour {
     void CmdLifeShieldHit(int dmg, string playerNme) {
         GameObject player = GameObject.Find(playerNme);
         PlayerStats stats = player.GetComponent<PlayerStats>();
-        stats.NetworkcurrentHealth = stats.currentHealth + (dmg / 3);
+        stats.NetworkcurrentHealth = stats.currentHealth + (damage / 3);
     }
     [Command]
     void CmdLifePlayerHit(int dmg, string playerNme) {
         GameObject player = GameObject.Find(playerNme);
         PlayerStats stats = player.GetComponent<PlayerStats>();
-        stats.NetworkcurrentShieldHealth = stats.currentShieldHealth + (dmg / 3);
+        stats.NetworkcurrentShieldHealth = stats.currentShieldHealth + (damage / 3);
     }
     [Command]
     void CmdReflectHit(string name, Vector3 hitPoint) {
         GameObject sheildPlayer = GameObject.Find(name);
         int dmg = (damage + bonusDamage) / 2; //this is reflect damage (if shot lands on shield)
+        sheildPlayer.GetComponent<SheildHandaler>().reflectDamage = dmg;
         sheildPlayer.GetComponent<SheildHandaler>().CallRpcCreateReflect(hitPoint, dmg, "pistol");
     }
     [Command]

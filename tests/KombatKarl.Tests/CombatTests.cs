@@ -45,7 +45,7 @@ namespace KombatKarl.Tests
         }
 
         [Theory]
-        [InlineData(-37, 90)]
+        [InlineData(-37, 60)]
         [InlineData(-15, 30)]
         public void J21_ShotgunPelletsHitHarderWithinTwenty(float x, int damage)
         {

@@ -78,8 +78,10 @@ namespace KombatKarl.Tests
             Assert.Null(Find("Blue Flag(Clone)"));
         }
 
-        [Fact]
-        public void J29_ADroppedFlagFallingIntoThePitGoesHome()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void J29_ADroppedFlagFallingIntoThePitGoesHome(bool dropperLeaves)
         {
             Carrier(60, -20);
             GameObject amy = Remote("amy", "green");
@@ -87,17 +89,22 @@ namespace KombatKarl.Tests
             Act("wait 0.6");
             Assert.False(Blue.hasBaseFlag);
             Call(amy.GetComponent<Pistol_Shoot>(), "CmdPurpleBridgeButton");
-            Act("wait 3");
+            Act("wait 1");
+            if (dropperLeaves) Get<GameManager>("_GameManager").kickPlayer("bob");
+            Act("wait 1.7");
             Assert.True(Blue.hasBaseFlag);
         }
 
-        [Fact]
-        public void J29_ADroppedFlagGoesHomeAfterThirtySeconds()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void J29_ADroppedFlagGoesHomeAfterThirtySeconds(bool dropperLeaves)
         {
             Carrier(0, -10);
             Kill(Remote("amy", "green"), "@bob");
             Act("wait 29.8");
             Assert.False(Blue.hasBaseFlag);
+            if (dropperLeaves) Get<GameManager>("_GameManager").kickPlayer("bob");
             Act("wait 0.4");
             Assert.True(Blue.hasBaseFlag);
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -115,6 +116,10 @@ namespace KombatKarl.Tests
             Act("key Space");
             Assert.True(me.GetComponent<SpecMan>().specCam.enabled);
             Assert.False(amy.GetComponentInChildren<SpecCam>().GetComponent<Camera>().enabled);
+            Act("key Alpha1");
+            amy.GetComponent<NetworkIdentity>().connectionToClient.Disconnect();
+            Act("wait 0.1");
+            Assert.True(me.GetComponent<SpecMan>().specCam.enabled);
             Act("key Escape");
             Assert.False(me.GetComponent<SpecController>().canControl);
             Act("click MainMenu", "wait 1.2");

@@ -25,6 +25,15 @@ namespace KombatKarl.Tests
             Assert.Null(Find("AccountCreateCanvas"));
         }
 
+        [Fact]
+        public void J1_AFailedRequestKeepsTheCreatePageWithTheError()
+        {
+            System.Environment.SetEnvironmentVariable("WEB_BACKEND", "http://127.0.0.1:" + WebBackend.Service.FreePort());
+            Create("carl", "secret1", "secret1", "carl@x.com");
+            Assert.NotNull(Find("AccountCreateCanvas"));
+            Assert.NotEqual("", Shown("ErrorTextCA"));
+        }
+
         [Theory]
         [InlineData("carl", "secret1", "secret2", "carl@x.com", "Passwords do not match.")]
         [InlineData("car", "secret1", "secret1", "carl@x.com", "Username must be between 4 and 16 characters.")]

@@ -45,6 +45,9 @@ namespace KombatKarl.Tests
             GameObject fifth = NetworkServer.ConnectRemote(8888).playerControllers[0].gameObject;
             Assert.NotNull(fifth.GetComponent<SpecMan>());
             Assert.Equal("spec", Get<NetworkMan>("_NetworkManager").spawnMode);
+            fifth.GetComponent<NetworkIdentity>().connectionToClient.Disconnect();
+            Act("wait 0.1");
+            Assert.NotNull(NetworkServer.ConnectRemote(8888).playerControllers[0].gameObject.GetComponent<SpecMan>());
         }
 
         [Fact]

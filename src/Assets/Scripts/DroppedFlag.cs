@@ -41,7 +41,13 @@ public class DroppedFlag : MonoBehaviour {
 				} else {
 					color = "blue";
 				}
-				GameObject.Find(pName).GetComponent<PlayerFlag>().CallResetCommand(color);
+				GameObject dropper = GameObject.Find(pName);
+				if (dropper != null) {
+					dropper.GetComponent<PlayerFlag>().CallResetCommand(color);
+				} else { //the dropper has left and no command can carry the reset: it is done where this is the server
+					GameObject.Find ("_GameManager").GetComponent<GameManager>().resetFlags(color);
+					Destroy (gameObject);
+				}
 			}
 		}
 	}
@@ -55,7 +61,13 @@ public class DroppedFlag : MonoBehaviour {
 			} else {
 				color = "blue";
 			}
-			GameObject.Find(pName).GetComponent<PlayerFlag>().CallResetCommand(color);
+			GameObject dropper = GameObject.Find(pName);
+			if (dropper != null) {
+				dropper.GetComponent<PlayerFlag>().CallResetCommand(color);
+			} else { //the dropper has left and no command can carry the reset: it is done where this is the server
+				GameObject.Find ("_GameManager").GetComponent<GameManager>().resetFlags(color);
+				Destroy (gameObject);
+			}
 		}
 	}
 }

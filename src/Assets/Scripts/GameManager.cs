@@ -615,11 +615,13 @@ public class GameManager : NetworkBehaviour
             }
         }
 
-        RpcDisplayScoreboardVars();
+        RpcDisplayScoreboardVars(PurpleName01, PurpleKills01, PurpleDeaths01, PurpleName02, PurpleKills02, PurpleDeaths02, GreenName01, GreenKills01, GreenDeaths01, GreenName02, GreenKills02, GreenDeaths02);
     }
 	
+    // the values go with the Rpc, as the synced fields reach clients after it
     [ClientRpc]
-    void RpcDisplayScoreboardVars()
+    void RpcDisplayScoreboardVars(string PurpleName01, int PurpleKills01, int PurpleDeaths01, string PurpleName02, int PurpleKills02, int PurpleDeaths02,
+        string GreenName01, int GreenKills01, int GreenDeaths01, string GreenName02, int GreenKills02, int GreenDeaths02)
     {
         if (PurpleName01 != string.Empty)
         {

@@ -331,7 +331,7 @@ public class LMG_Shoot : NetworkBehaviour {
 		GameObject HP = GameObject.Find(playerNme);
 		PlayerStats ps = HP.GetComponent<PlayerStats>(); 
 
-		ps.NetworkcurrentHealth = ps.currentHealth + dmg / 3;
+		ps.NetworkcurrentHealth = ps.currentHealth + damage / 3;
 	}
 
 	[Command]
@@ -339,7 +339,7 @@ public class LMG_Shoot : NetworkBehaviour {
 		GameObject HP = GameObject.Find(playerNme);
 		PlayerStats ps = HP.GetComponent<PlayerStats>(); 
 
-		ps.NetworkcurrentShieldHealth = ps.currentShieldHealth + dmg / 3;
+		ps.NetworkcurrentShieldHealth = ps.currentShieldHealth + damage / 3;
 	}
 
 	[Command]
@@ -348,6 +348,7 @@ public class LMG_Shoot : NetworkBehaviour {
 
 		int dmg = (damage + bonusDamage) / 2; 
 
+		ps.GetComponent<SheildHandaler> ().reflectDamage = dmg;
 		ps.GetComponent<SheildHandaler> ().CallRpcCreateReflect (hitPoint, dmg, "lmg");
 
 	}

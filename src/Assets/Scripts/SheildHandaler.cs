@@ -46,6 +46,7 @@ public class SheildHandaler : NetworkBehaviour
     public GameObject placedGO;
     [SyncVar]
     public int absorbCharge;
+    public int reflectDamage; //server side: the damage of the last shot this shield reflected, used in place of what a client sends
     public InputManager inputManager;
     public LayerMask mask;
     private bool sameShot;
@@ -325,13 +326,14 @@ public class SheildHandaler : NetworkBehaviour
     {
         GameObject playerPass = GameObject.Find(playerNme);
         PlayerStats playStat = playerPass.GetComponent<PlayerStats>();
-        playStat.currentHealth = playStat.currentHealth + (dmg/2);
+        playStat.currentHealth = playStat.currentHealth + (reflectDamage/2);
     }
     [Command]
     void CmdReflectHit(string name, Vector3 hitPoint, int damage, string gunName)
     {
         GameObject shieldUser = GameObject.Find(name);
-        int halfDmg = damage / 2;
+        int halfDmg = reflectDamage / 2;
+        shieldUser.GetComponent<SheildHandaler>().reflectDamage = halfDmg;
         shieldUser.GetComponent<SheildHandaler>().RpcCreateReflect(hitPoint, halfDmg, gunName);
     }
     [Command]
@@ -352,20 +354,20 @@ public class SheildHandaler : NetworkBehaviour
     public void CmdHitPlayer(string playerName, int damage)
     {
         GameObject playerPass = GameObject.Find(playerName);
-        playerPass.GetComponent<PlayerStats>().TakeDamage(damage, gameObject.name);
+        playerPass.GetComponent<PlayerStats>().TakeDamage(reflectDamage, gameObject.name);
     }
     [Command]
     public void CmdHitShield(string playerName, int damage)
     {
         GameObject playerPass = GameObject.Find(playerName);
-        playerPass.GetComponent<PlayerStats>().ShieldTakeDamage(damage);
+        playerPass.GetComponent<PlayerStats>().ShieldTakeDamage(reflectDamage);
     }
     [Command]
     public void CmdHitPlaceAble(string playerName, int damage)
     {
         GameObject playerPass = GameObject.Find(playerName);
         GameObject placer = playerPass.GetComponent<PlaceableShield>().placer;
-        placer.GetComponent<PlayerStats>().placeAbleTakeDmg(damage);
+        placer.GetComponent<PlayerStats>().placeAbleTakeDmg(reflectDamage);
     }
     [Command]
     void CmdGunShot(Vector3 hitPoint, string gunName)

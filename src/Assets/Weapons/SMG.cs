@@ -247,18 +247,19 @@ public class SMG_Shoot : NetworkBehaviour {
 	void CmdLifeShieldHit(int dmg, string playerNme) {
 		GameObject player = GameObject.Find (playerNme);
 		PlayerStats pS = player.GetComponent<PlayerStats> ();
-		pS.NetworkcurrentHealth = pS.currentHealth + (dmg/3);
+		pS.NetworkcurrentHealth = pS.currentHealth + (damage/3);
 	}
 	[Command]
 	void CmdLifePlayerHit(int dmg, string playerNme) {
 		GameObject player = GameObject.Find (playerNme);
 		PlayerStats pS = player.GetComponent<PlayerStats> ();
-		pS.NetworkcurrentShieldHealth = pS.currentShieldHealth + (dmg/3);
+		pS.NetworkcurrentShieldHealth = pS.currentShieldHealth + (damage/3);
 	}
 	[Command]
 	void CmdReflectHit(string name, Vector3 hitPoint) {
 		GameObject player = GameObject.Find (name);
 		int dmg = (damage + bonusDamage) / 2;
+		player.GetComponent<SheildHandaler> ().reflectDamage = dmg;
 		player.GetComponent<SheildHandaler> ().CallRpcCreateReflect(hitPoint,dmg, "smg");
 	}
 	[Command]

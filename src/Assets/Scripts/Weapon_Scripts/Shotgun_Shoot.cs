@@ -120,10 +120,10 @@ void OnEnable()
                     Hit(hit,0);
 
                 }
-                
+                LaserBeam(hit);
                 CmdGunShot(hit.point);
             }
-            if (Physics.Raycast(ray, out hit, 1000, mask))
+            else if (Physics.Raycast(ray, out hit, 1000, mask))
             {
                 Hit(hit,1);
                 LaserBeam(hit);
@@ -307,7 +307,7 @@ void OnEnable()
     {
         GameObject play = GameObject.Find(playerNme);
         PlayerStats playerStats = play.GetComponent<PlayerStats>();
-            playerStats.currentHealth = playerStats.currentHealth + dmg/3;
+            playerStats.currentHealth = playerStats.currentHealth + damage/3;
         
     }
      [Command]
@@ -316,7 +316,7 @@ void OnEnable()
         GameObject play = GameObject.Find(playerNme);
         PlayerStats playerStats = play.GetComponent<PlayerStats>();
 
-            playerStats.currentShieldHealth = playerStats.currentShieldHealth + dmg/3;
+            playerStats.currentShieldHealth = playerStats.currentShieldHealth + damage/3;
         
     }
     [Command]
@@ -324,6 +324,7 @@ void OnEnable()
     {
         GameObject player = GameObject.Find(name);
         int dmg = (damage + bonusDamage)/2;
+        player.GetComponent<SheildHandaler>().reflectDamage = dmg;
         player.GetComponent<SheildHandaler>().RpcCreateReflect(hitPoint, dmg,"pistol");
 
     }

@@ -14,7 +14,7 @@ public class CreateAccount : NetworkBehaviour {
 
     public Text errorText;
 
-    string CreateUserURL = "http://accounts-backend.example/InsertUser.php";
+    string CreateUserURL = "https://accounts-backend.example/InsertUser.php";
 
     public void SendAccountInfo()
     {
@@ -65,6 +65,12 @@ public class CreateAccount : NetworkBehaviour {
         WWW www = new WWW(CreateUserURL, form);
 
         yield return www;
+
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            RpcResult(www.error, false);
+            yield break;
+        }
 
         RpcResult(www.text, true);
     }

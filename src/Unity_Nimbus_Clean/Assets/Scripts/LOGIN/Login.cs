@@ -33,7 +33,7 @@ public class Login : NetworkBehaviour {
     public Text errorText;
     public Text errorTextCA;
 
-    string LoginURL = "http://accounts-backend.example/Login.php";
+    string LoginURL = "https://accounts-backend.example/Login.php";
 
     void Start()
     {

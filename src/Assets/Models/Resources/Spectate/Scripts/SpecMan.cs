@@ -47,6 +47,11 @@ public class SpecMan : NetworkBehaviour {
 	void Update()
 	{
 		if (isLocalPlayer) {
+			if (currentSpecCamNum != 0 && currentCam == null) { //the followed player has left: back to free view
+				specCam.enabled = true;
+				specController.verticalRotation = 14.59f;
+				currentSpecCamNum = 0;
+			}
 			if (currentSpecCamNum != 0) {
 				transform.position = currentCam.transform.position;
 				specCam.transform.rotation = currentCam.transform.rotation;

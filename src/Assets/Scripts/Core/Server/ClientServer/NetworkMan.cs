@@ -240,14 +240,17 @@ public class NetworkMan : NetworkManager
 
     public override void OnServerDisconnect(NetworkConnection conn)
     {
-        currentPlayersConnected--;
+        if (conn.playerControllers.Count == 0 || conn.playerControllers[0].gameObject.GetComponent<SpecMan>() == null) //a spectator was uncounted when it became one
+        {
+            currentPlayersConnected--;
+        }
         if (currentPlayersConnected < 4)
         {
             spawnMode = "player";
         }
 
         Debug.Log("Client disconnected");
-        string newPId = (conn.playerControllers[0].gameObject).name;
+        string newPId = conn.playerControllers.Count > 0 ? (conn.playerControllers[0].gameObject).name : string.Empty;
 
         if (newPId.Contains("@"))
         {
