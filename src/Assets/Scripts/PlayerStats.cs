@@ -1,12 +1,13 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 
-public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
-	[UnityEngine.Networking.SyncVar]
+public class PlayerStats : NetworkBehaviour{
+	[SyncVar]
 	public Vector3 spawnPos;
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public Quaternion spawnRot;
 
 	public Vector3 fspawnPos;
@@ -14,15 +15,15 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 
 	public GameObject DamagedInd;
 
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public int currentHealth;
 	private int maxHealth = 100;
 	private int oldHealth;
 
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public int deaths;
 
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public int kills;
 
 	private bool canDie;
@@ -32,10 +33,10 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 	public WeaponSelect weaponSelect;
 
 	//Shields Health
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public int maxShieldHealth = 200;
 
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public int currentShieldHealth = 0;
 
 
@@ -47,7 +48,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 	public GameObject placeAble;
 
 
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public  int charges = 0;
 
 	public NickController nickController;
@@ -72,14 +73,14 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 	public Text greenPlayerCount;
 	public Text chargeText;
 
-	private System.Collections.Generic.Dictionary<string, int> playersHitBy = new System.Collections.Generic.Dictionary<string, int>();
+	private Dictionary<string, int> playersHitBy = new Dictionary<string, int>();
 	private string lastPlayerToHit = "";
 
 	//hud kill and assist indicators
 	public Text KillText;
 	public Text AssistText;
 
-	[UnityEngine.Networking.SyncVar]
+	[SyncVar]
 	public int clonerCharges = 1;
 	public GameObject clonePSpawnObj;
 	public GameObject cloneGSpawnObj;
@@ -152,9 +153,9 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		}
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	void OnTriggerEnter(Collider other){ //THIS HOLDS ALL THE SHIELD PICKUP CODE
-		if(!UnityEngine.Networking.NetworkServer.active){
+		if(!NetworkServer.active){
 			return;
 		}
 		if(other.gameObject.name =="g1" && currentShieldHealth < maxShieldHealth ){ //green pickups
@@ -220,9 +221,9 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		SetDefaults();
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	public void SetDefaults(){ //set everything up! incl coroutines
-		if(!UnityEngine.Networking.NetworkServer.active){
+		if(!NetworkServer.active){
 			return;
 		}
 		currentHealth = maxHealth;
@@ -231,7 +232,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		
 	private bool runTimer = false;
 
-	[UnityEngine.Networking.SyncVar] //-------------------------------NETWORKING-DEATH/////////////////////
+	[SyncVar] //-------------------------------NETWORKING-DEATH/////////////////////
 	public string trueName = "";
 
 	public void TakeDamage(int _amount, string playerID) { //take dmg (there is three versions, server, nonserver, local (for sheilds))
@@ -278,7 +279,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 				stats.kills = stats.kills + 1;
 				stats.RpcShowKillInd();
 				stats.clonerCharges = stats.clonerCharges + 1;
-				foreach(System.Collections.Generic.KeyValuePair<string, int> v in playersHitBy) {
+				foreach(KeyValuePair<string, int> v in playersHitBy) {
 					if(v.Value >= 75) {
 						if(v.Key != playerID) {
 							PlayerStats hitList = GameObject.Find(v.Key).GetComponent<PlayerStats>();
@@ -310,7 +311,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		}
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	public void ResetPlayer() {
 		RpcKillPlaceAble();
 		deaths = deaths + 1; // you died yeah
@@ -344,14 +345,14 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 
 	}
 
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	private void RpcShowKillInd() { //kill indicator on hud
 		if(isLocalPlayer) {
 			StartCoroutine(killInd());
 		}
 	}
 
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	private void RpcShowAssistInd() { //assist indicator on hud
 		if(isLocalPlayer) {
 			StartCoroutine(assistInd());
@@ -387,7 +388,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 			RpcShieldDie(); //need to call this to sync the sh
 		}
 	}
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	private void RpcShieldDie(){
 		shieldHand.sDie(); //run this Rpc after the shield takes damage
 		weaponSelect.ResetBulletDev(); //reset everything thats attached n that
@@ -412,13 +413,13 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 	public void SendDamage(int dmg) { //non server version to send damage
 		CmdSendDamage(dmg);
 	}
-	[UnityEngine.Networking.Command]
+	[Command]
 	private void CmdSendDamage(int dmg) { //server verison to send damage!
 		TakeDamage(dmg, "");
 	}
 		
 
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	void RpcDie(Vector3 plyerPos, bool needsPos) { //Rpc to kill the Client
 		shieldHand.notRespawning = false;
 			if(isLocalPlayer){
@@ -445,7 +446,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		shieldHand.sDie(); //shield die if u died
 		shieldHand.notRespawning = true;
 	}
-	[UnityEngine.Networking.Command]
+	[Command]
 	private void CmdCanDie(){ //allow the player to die again
 		canDie = true;
 	}
@@ -465,9 +466,9 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		DamagedInd.SetActive(false);
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	public void callSetSpawn(Transform spwn, string team){ //server call for front line cap points
-		if(!UnityEngine.Networking.NetworkServer.active){
+		if(!NetworkServer.active){
 			return;
 		}
 		if(!hasPickedTeam){
@@ -492,7 +493,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 			}
 		}
 	}
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	private void RpcTeamSelected(string team){
 		if(isLocalPlayer){
 			teamSelectCanvas.SetActive(false);
@@ -530,7 +531,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		RpcMoveBridge(isPurple, goOut);
 	}
 
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	public void RpcMoveBridge(bool isPurple, bool goOut){ //dafty instructions to move a bridge when a front liner cap is contested.
 		if(isPurple){
 			if(goOut){
@@ -547,7 +548,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		}
 	}
 
-	[UnityEngine.Networking.Command]
+	[Command]
 	public void CmdSendKnockBack(string pName, Vector3 shieldRot){ //pName is the player the  thing is attached too, send a shield rot for direction of knockback
 		Debug.Log("Knock Back Received!");
 		GameObject player1 = GameObject.Find(pName);
@@ -555,7 +556,7 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 
 
 	}
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	void RpcKnockBack(Vector3 shieldRot){ //not command because whilst the shield is local this all needs to happen serversided i think...
 		if(isLocalPlayer){
 			Debug.Log("Should Knock You Back BOI!");
@@ -563,9 +564,9 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		}
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	public void placeAbleTakeDmg(int damage){ //take damage for the placeAble thing etc (kills all stuff attached)
-		if(!UnityEngine.Networking.NetworkServer.active){
+		if(!NetworkServer.active){
 			return;
 		}
 		placeAbleHealth = placeAbleHealth - damage;
@@ -574,16 +575,16 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 			RpcKillPlaceAble();
 		}
 	}
-	[UnityEngine.Networking.ClientRpc]
+	[ClientRpc]
 	public void RpcKillPlaceAble(){
 		Destroy(placeAble);
 		GetComponent<PlayerFlag>().HideAllFlags();
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	public void ChargeUse(){ //use your charges
 	
-		if(!UnityEngine.Networking.NetworkServer.active) {
+		if(!NetworkServer.active) {
 			return;
 		}
 		if(charges>0) {
@@ -597,9 +598,9 @@ public class PlayerStats : UnityEngine.Networking.NetworkBehaviour{
 		}
 	}
 
-	[UnityEngine.Networking.ServerCallback]
+	[ServerCallback]
 	public void ClonerChargeUse() { //use a cloner charge
-		if(!UnityEngine.Networking.NetworkServer.active) {
+		if(!NetworkServer.active) {
 			return;
 		}
 		if(clonerCharges > 0) { // spawn a diff clone obj if your team is diff ansd follow the spawned one
