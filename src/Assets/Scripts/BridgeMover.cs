@@ -44,7 +44,7 @@ public class BridgeMover : MonoBehaviour {
 			Vector3 curPosEnd = EndPieces.transform.localPosition;
 			if (curPosEnd.x > 0) {
 				EndPieces.transform.localPosition = new Vector3 (curPosEnd.x - (endMoveIntensity * Time.deltaTime), curPosEnd.y, curPosEnd.z);
-			} else if (!(EndPieces.transform.localPosition.x == 0)) {
+			} else if (EndPieces.transform.localPosition.x != 0) {
 				EndPieces.transform.localPosition = new Vector3 (0, curPosEnd.y, curPosEnd.z);
 				moveOut = false;
 			}
@@ -68,7 +68,7 @@ public class BridgeMover : MonoBehaviour {
 			Vector3 curPosEnd = EndPieces.transform.localPosition;
 			if (curPosEnd.x < 35) {
 				EndPieces.transform.localPosition = new Vector3 (curPosEnd.x + (endMoveIntensity * Time.deltaTime), curPosEnd.y, curPosEnd.z);
-			} else if (!(EndPieces.transform.localPosition.x == 35)) {
+			} else if (EndPieces.transform.localPosition.x != 35) {
 				EndPieces.transform.localPosition = new Vector3 (35, curPosEnd.y, curPosEnd.z);
 				EndCap.SetActive(true);
 				moveIn = false;

@@ -129,10 +129,9 @@ public class FriendsList : NetworkBehaviour {
 			y.SetActive (false);
 		}
 
-		int ef = counter;
 		for(int iy = counter ; iy > 0 ; iy--){
 
-			GameObject foundSlot = serverSlots[ef - iy];
+			GameObject foundSlot = serverSlots[counter - iy];
 			foundSlot.SetActive (true);
 			foundSlot.name = iy.ToString();
 			foundSlot.GetComponent<ServerInfo> ().Infos (serverNames[iy - 1], serverPlayers[iy - 1], 1);

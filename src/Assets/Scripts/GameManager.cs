@@ -118,10 +118,8 @@ public class GameManager : NetworkBehaviour
 
     public void changeActivity(string usern, string activity, string cAct)
     {
-        WWWForm form;
-        form = new WWWForm();
-        string UN = usern.Trim('@','~');
-        form.AddField("usernamePost", UN);
+        WWWForm form = new WWWForm();
+        form.AddField("usernamePost", usern.Trim('@','~'));
         form.AddField("actPost", activity);
         form.AddField("cActPost", cAct);
         WWW w = new WWW(ActivityURL, form);
@@ -166,7 +164,7 @@ public class GameManager : NetworkBehaviour
         string nameAdd = "@" + playerName;
         GameObject obj = playerGOs.Find(Obj => Obj.name == nameAdd);
         
-        NetworkIdentity nid = obj.gameObject.GetComponent<NetworkIdentity>();
+        NetworkIdentity nid = obj.GetComponent<NetworkIdentity>();
         nid.connectionToClient.Disconnect();
         UpdateTheScoreboardVars();
     }
@@ -254,7 +252,7 @@ public class GameManager : NetworkBehaviour
     {
         string nameAdd = "@" + playerName;
         GameObject obj = playerGOs.Find(Obj => Obj.name == nameAdd);
-        obj.gameObject.GetComponent<PlayerFlag>().switchTeam();
+        obj.GetComponent<PlayerFlag>().switchTeam();
         ColorForAll();
 
         // updates scoreboard on all clients

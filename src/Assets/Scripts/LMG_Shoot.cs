@@ -203,9 +203,7 @@ public class LMG_Shoot : NetworkBehaviour {
 
 
 		if (isLocalPlayer){ 
-			float sliderP = ((float)currentAmmo / (float)maxAmmo);
-
-			ammoSlider.value = sliderP; 
+			ammoSlider.value = (float)currentAmmo / maxAmmo; 
 			ammoText.text = currentAmmo.ToString();  
 		}
 
@@ -363,20 +361,12 @@ public class LMG_Shoot : NetworkBehaviour {
 
 	[Command]
 	void CmdPurpleBridgeButton(){
-		GameObject gm = GameObject.Find("_GameManager"); 
-
-		GameManager gmM = gm.GetComponent<GameManager>(); 
-
-		gmM.PurpleBridge(); 
+		GameObject.Find("_GameManager").GetComponent<GameManager>().PurpleBridge(); 
 	}
 
 	[Command]
 	void CmdGreenBridgeButton(){
-		GameObject gm = GameObject.Find("_GameManager"); 
-
-		GameManager gmM = gm.GetComponent<GameManager>(); 
-
-		gmM.GreenBridge(); 
+		GameObject.Find("_GameManager").GetComponent<GameManager>().GreenBridge(); 
 	}
 
 	void LaserBeam(RaycastHit hit){

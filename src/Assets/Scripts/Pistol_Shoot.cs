@@ -165,8 +165,7 @@ public class Pistol_Shoot : NetworkBehaviour {
             }
         }
         if(isLocalPlayer) {
-            float a = (float)currentAmmo / (float)maxAmmo;
-            ammoSlider.value = a;
+            ammoSlider.value = (float)currentAmmo / maxAmmo;
             ammoText.text = currentAmmo.ToString();
         }
     }

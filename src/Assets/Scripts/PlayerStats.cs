@@ -118,13 +118,11 @@ public class PlayerStats : NetworkBehaviour{
 			}
 
 			//HUD values serversided are posted to the canvases values
-			float health = (float)currentHealth/(float)maxHealth;
-			healthSlider.value = health; // hp 
+			healthSlider.value = (float)currentHealth / maxHealth; // hp 
 			healthText.text = currentHealth.ToString();
 		
 			if(shieldHand.hasShield){
-				float shield =  (float)currentShieldHealth / (float)maxShieldHealth;
-				shieldSlider.value = shield; // hp
+				shieldSlider.value = (float)currentShieldHealth / maxShieldHealth; // hp
 				shieldText.text = currentShieldHealth.ToString();
 				if(shieldHand.shieldName =="capture"){ //cap sheild uses num on ui to reflect charge amounts
 					chargeText.text = charges.ToString();
@@ -609,14 +607,14 @@ public class PlayerStats : NetworkBehaviour{
 				NetworkServer.Destroy(SpawnedClone);
 			}
 			if(GetComponent<PlayerFlag>().isRed) {
-				SpawnedClone = (GameObject)Instantiate(clonePSpawnObj, gameObject.transform.position, gameObject.transform.rotation);
+				SpawnedClone = Instantiate(clonePSpawnObj, gameObject.transform.position, gameObject.transform.rotation);
 				string playerName = gameObject.name.Trim(new char[] { '@' });
 				playerName = "/" + playerName;
 				SpawnedClone.name = playerName;
 				NetworkServer.Spawn(SpawnedClone);
 			}
 			if(GetComponent<PlayerFlag>().isBlue) {
-				SpawnedClone = (GameObject)Instantiate(cloneGSpawnObj, gameObject.transform.position, gameObject.transform.rotation);
+				SpawnedClone = Instantiate(cloneGSpawnObj, gameObject.transform.position, gameObject.transform.rotation);
 				string playerName = gameObject.name.Trim(new char[] { '@' });
 				playerName = "/" + playerName;
 				SpawnedClone.name = playerName;

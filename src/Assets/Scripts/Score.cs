@@ -45,8 +45,7 @@ public class Score : NetworkBehaviour {
 
 		//Send each player's account name to the GamesPlayed table (names are stored like (@)name(~), so trim())
 		string AddGP_URL = "http://games.example/GamesPlayed.php";
-		List<GameObject> playerGOs = gameM.playerGOs; 
-		foreach(GameObject gob in playerGOs){
+		foreach(GameObject gob in gameM.playerGOs){
 			WWWForm GPform = new WWWForm();
 			string playerName = gob.name.Trim ('@', '~');
 			Debug.Log ("Names: " + playerName);

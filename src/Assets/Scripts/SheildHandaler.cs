@@ -594,7 +594,7 @@ public class SheildHandaler : NetworkBehaviour
             playerStats.ShieldTakeDamage(300);
             playerStats.placeAbleHealth = 300;
             RpcplaceAble(pos, rot, isPurple, name);
-            placedGO = (GameObject)Instantiate(placeAbleP, pos, rot);
+            placedGO = Instantiate(placeAbleP, pos, rot);
             placedGO.GetComponentInChildren<PlaceableShield>().placer = gameObject;
             placedGO.GetComponentInChildren<PlaceableShield>().gameObject.name = name;
             WeaponSelectScript.SelectShieldDummy();
@@ -614,12 +614,12 @@ public class SheildHandaler : NetworkBehaviour
     {
         if (isPurple)
         {
-            playerStats.placeAble = (GameObject)Instantiate(placeAbleP, pos, rot);
+            playerStats.placeAble = Instantiate(placeAbleP, pos, rot);
             playerStats.placeAble.GetComponentInChildren<PlaceableShield>().gameObject.name = placedName;
         }
         else
         {
-            playerStats.placeAble = (GameObject)Instantiate(placeAbleG, pos, rot);
+            playerStats.placeAble = Instantiate(placeAbleG, pos, rot);
             playerStats.placeAble.GetComponentInChildren<PlaceableShield>().gameObject.name = placedName;
         }
         playerStats.placeAble.GetComponentInChildren<PlaceableShield>().placer = gameObject;

@@ -123,8 +123,6 @@ public class WeaponSelect : NetworkBehaviour
     public void UpdateShieldUnlocks()
     {
         StartCoroutine(GetNumofGames());
-
-        return;
     }
 
     IEnumerator GetNumofGames()
@@ -335,7 +333,7 @@ public class WeaponSelect : NetworkBehaviour
             if (timer >= 0)
             {
                 tim = (int)timer + 1;
-                timerText.text = (tim).ToString();
+                timerText.text = tim.ToString();
 
             }
 

@@ -149,8 +149,7 @@ public class SMG_Shoot : NetworkBehaviour {
 			}
 		}
 		if (isLocalPlayer == true) {
-			float amVal = (float)currentAmmo / (float)(maxAmmo);
-			ammoSlider.value = amVal;
+			ammoSlider.value = (float)currentAmmo / maxAmmo;
 			ammoText.text = currentAmmo.ToString ();
 		}
 	}
@@ -266,7 +265,7 @@ public class SMG_Shoot : NetworkBehaviour {
 	void CmdAddAbsorbCharge(string name) {
 		GameObject player = GameObject.Find (name);
 		SheildHandaler pS = player.GetComponent<SheildHandaler> ();
-		pS.NetworkabsorbCharge = pS.absorbCharge + (1);
+		pS.NetworkabsorbCharge = pS.absorbCharge + 1;
 	}
 	[Command]
 	void CmdPurpleBridgeButton() {

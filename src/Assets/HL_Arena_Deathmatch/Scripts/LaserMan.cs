@@ -58,7 +58,7 @@ public class LaserMan : NetworkBehaviour
                 aS.Play();
 
                 updateLaserOriginS = true;
-                laser.SetPosition(numH + 0, hitPoint);
+                laser.SetPosition(numH, hitPoint);
                 laser.enabled = true;
                 StartCoroutine("laserTime");
                 numH = numH + 2;
@@ -98,17 +98,17 @@ public class LaserMan : NetworkBehaviour
     {
         if (updateLaserOriginS)
         {
-            laser.SetPosition(0 + 1, laserOriginS.position);
+            laser.SetPosition(1, laserOriginS.position);
 
-            laser.SetPosition(1 + 2, laserOriginS.position);
+            laser.SetPosition(3, laserOriginS.position);
 
-            laser.SetPosition(2 + 3, laserOriginS.position);
+            laser.SetPosition(5, laserOriginS.position);
 
-            laser.SetPosition(3 + 4, laserOriginS.position);
+            laser.SetPosition(7, laserOriginS.position);
 
-            laser.SetPosition(4 + 5, laserOriginS.position);
+            laser.SetPosition(9, laserOriginS.position);
 
-            laser.SetPosition(5 + 6, laserOriginS.position);
+            laser.SetPosition(11, laserOriginS.position);
 
         }
 
@@ -116,25 +116,25 @@ public class LaserMan : NetworkBehaviour
         {
             laser.SetPosition(0, laserOriginP.position);
 
-            laser.SetPosition(0 + 2, laserOriginP.position);
+            laser.SetPosition(2, laserOriginP.position);
 
-            laser.SetPosition(1 + 2, laserOriginP.position);
+            laser.SetPosition(3, laserOriginP.position);
 
-            laser.SetPosition(2 + 2, laserOriginP.position);
+            laser.SetPosition(4, laserOriginP.position);
 
-            laser.SetPosition(3 + 2, laserOriginP.position);
+            laser.SetPosition(5, laserOriginP.position);
 
-            laser.SetPosition(4 + 2, laserOriginP.position);
+            laser.SetPosition(6, laserOriginP.position);
 
-            laser.SetPosition(5 + 2, laserOriginP.position);
+            laser.SetPosition(7, laserOriginP.position);
 
-            laser.SetPosition(6 + 2, laserOriginP.position);
+            laser.SetPosition(8, laserOriginP.position);
 
-            laser.SetPosition(7 + 2, laserOriginP.position);
+            laser.SetPosition(9, laserOriginP.position);
 
-            laser.SetPosition(8 + 2, laserOriginP.position);
+            laser.SetPosition(10, laserOriginP.position);
 
-            laser.SetPosition(9 + 2, laserOriginP.position);
+            laser.SetPosition(11, laserOriginP.position);
 
         }
 
@@ -142,25 +142,25 @@ public class LaserMan : NetworkBehaviour
         {
             laser.SetPosition(0, laserOriginLMG.position);
 
-            laser.SetPosition(0 + 2, laserOriginLMG.position);
+            laser.SetPosition(2, laserOriginLMG.position);
 
-            laser.SetPosition(1 + 2, laserOriginLMG.position);
+            laser.SetPosition(3, laserOriginLMG.position);
 
-            laser.SetPosition(2 + 2, laserOriginLMG.position);
+            laser.SetPosition(4, laserOriginLMG.position);
 
-            laser.SetPosition(3 + 2, laserOriginLMG.position);
+            laser.SetPosition(5, laserOriginLMG.position);
 
-            laser.SetPosition(4 + 2, laserOriginLMG.position);
+            laser.SetPosition(6, laserOriginLMG.position);
 
-            laser.SetPosition(5 + 2, laserOriginLMG.position);
+            laser.SetPosition(7, laserOriginLMG.position);
 
-            laser.SetPosition(6 + 2, laserOriginLMG.position);
+            laser.SetPosition(8, laserOriginLMG.position);
 
-            laser.SetPosition(7 + 2, laserOriginLMG.position);
+            laser.SetPosition(9, laserOriginLMG.position);
 
-            laser.SetPosition(8 + 2, laserOriginLMG.position);
+            laser.SetPosition(10, laserOriginLMG.position);
 
-            laser.SetPosition(9 + 2, laserOriginLMG.position);
+            laser.SetPosition(11, laserOriginLMG.position);
 
         }
 
@@ -169,25 +169,25 @@ public class LaserMan : NetworkBehaviour
 
             laser.SetPosition(0, laserOriginSMG.position);
 
-            laser.SetPosition(0 + 2, laserOriginSMG.position);
+            laser.SetPosition(2, laserOriginSMG.position);
 
-            laser.SetPosition(1 + 2, laserOriginSMG.position);
+            laser.SetPosition(3, laserOriginSMG.position);
 
-            laser.SetPosition(2 + 2, laserOriginSMG.position);
+            laser.SetPosition(4, laserOriginSMG.position);
 
-            laser.SetPosition(3 + 2, laserOriginSMG.position);
+            laser.SetPosition(5, laserOriginSMG.position);
 
-            laser.SetPosition(4 + 2, laserOriginSMG.position);
+            laser.SetPosition(6, laserOriginSMG.position);
 
-            laser.SetPosition(5 + 2, laserOriginSMG.position);
+            laser.SetPosition(7, laserOriginSMG.position);
 
-            laser.SetPosition(6 + 2, laserOriginSMG.position);
+            laser.SetPosition(8, laserOriginSMG.position);
 
-            laser.SetPosition(7 + 2, laserOriginSMG.position);
+            laser.SetPosition(9, laserOriginSMG.position);
 
-            laser.SetPosition(8 + 2, laserOriginSMG.position);
+            laser.SetPosition(10, laserOriginSMG.position);
 
-            laser.SetPosition(9 + 2, laserOriginSMG.position);
+            laser.SetPosition(11, laserOriginSMG.position);
 
         }
 

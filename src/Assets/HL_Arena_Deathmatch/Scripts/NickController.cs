@@ -290,15 +290,7 @@ public class NickController : MonoBehaviour {
 
         if(noAir != cc.isGrounded)
         {
-
-            if (cc.isGrounded == false && isJump == true)
-            {
-                 noAir = cc.isGrounded;
-            }
-            else
-            {
-                noAir = cc.isGrounded;
-            }
+            noAir = cc.isGrounded;
         }
 
         if(cc.isGrounded == true && playerAnim.isActiveAndEnabled == true)

@@ -14,78 +14,64 @@ public class JoinServer : MonoBehaviour
 
         string nameS = this.gameObject.name;
 
-        int portI;
-
         if(nameS == "8888")
         {
-            portI = 8888;
-            ServerDets(portI);
+            ServerDets(8888);
         }
 
         if (nameS == "8886")
         {
-            portI = 8886;
-            ServerDets(portI);
+            ServerDets(8886);
         }
 
         if (nameS == "8885")
         {
-            portI = 8885;
-            ServerDets(portI);
+            ServerDets(8885);
         }
 
         if (nameS == "8884")
         {
-            portI = 8884;
-            ServerDets(portI);
+            ServerDets(8884);
         }
 
         if (nameS == "8883")
         {
-            portI = 8883;
-            ServerDets(portI);
+            ServerDets(8883);
         }
        
         if (nameS == "8882")
         {
-            portI = 8882;
-            ServerDets(portI);
+            ServerDets(8882);
         }
 
         if (nameS == "8788")
         {
-            portI = 8788;
-            ServerDets(portI);
+            ServerDets(8788);
         }
 
         if (nameS == "8786")
         {
-            portI = 8786;
-            ServerDets(portI);
+            ServerDets(8786);
         }
 
         if (nameS == "8785")
         {
-            portI = 8785;
-            ServerDets(portI);
+            ServerDets(8785);
         }
 
         if (nameS == "8784")
         {
-            portI = 8784;
-            ServerDets(portI);
+            ServerDets(8784);
         }
 
         if (nameS == "8783")
         {
-            portI = 8783;
-            ServerDets(portI);
+            ServerDets(8783);
         }
 
         if (nameS == "8782")
         {
-            portI = 8782;
-            ServerDets(portI);
+            ServerDets(8782);
         }
     }
 

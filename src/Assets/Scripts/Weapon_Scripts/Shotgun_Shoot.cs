@@ -112,14 +112,7 @@ void OnEnable()
             if (Physics.Raycast(ray, out hit,20, mask))
             {
 
-                if(s==1){
                 Hit(hit,0);
-                }
-                else
-                {
-                    Hit(hit,0);
-
-                }
                 LaserBeam(hit);
                 CmdGunShot(hit.point);
             }
@@ -163,8 +156,7 @@ void OnEnable()
 
         if (isLocalPlayer)
         {
-            float a = (float)currentAmmo / (float)maxAmmo;
-            ammoSlider.value = a;
+            ammoSlider.value = (float)currentAmmo / maxAmmo;
             ammoText.text = currentAmmo.ToString();
         }
     }
@@ -339,14 +331,12 @@ void OnEnable()
     [Command]
     void CmdPurpleBridgeButton()
     {
-        GameObject a = GameObject.Find("_GameManager");
-        a.GetComponent<GameManager>().PurpleBridge();
+        GameObject.Find("_GameManager").GetComponent<GameManager>().PurpleBridge();
     }
     [Command]
     void CmdGreenBridgeButton()
     {
-        GameObject a = GameObject.Find("_GameManager");
-        a.GetComponent<GameManager>().GreenBridge();
+        GameObject.Find("_GameManager").GetComponent<GameManager>().GreenBridge();
     }
 
     [Command]

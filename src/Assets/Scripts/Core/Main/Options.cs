@@ -15,10 +15,8 @@ public class Options : MonoBehaviour
     void LateUpdate()
     {
         deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
-        double msec1 = deltaTime * 1000.0f;
-        double msec = System.Math.Round(msec1, 1);
-        double fps1 = 1.0f / deltaTime;
-        double fps = System.Math.Round(fps1,0);
+        double msec = System.Math.Round(deltaTime * 1000.0f, 1);
+        double fps = System.Math.Round(1.0f / deltaTime, 0);
         FpsText.text = "Fps: " + fps + " (" +  msec + " ms)" ;
     }
 }

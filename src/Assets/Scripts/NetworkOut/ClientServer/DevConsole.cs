@@ -15,18 +15,14 @@ public class DevConsole : NetworkBehaviour
         for (int i = 0; i < command.Length; i++)
         {
             char c = command[i];
-            string newComand = c.ToString();
-            if ((newComand != " "))
+            if (c != ' ')
             {
-                curCommand = curCommand + newComand;
+                curCommand = curCommand + c;
             }
             else
             {
-                if (newComand == " ")
-                {
-                    CommandConfig(curCommand, false);
-                    curCommand = string.Empty;
-                }
+                CommandConfig(curCommand, false);
+                curCommand = string.Empty;
             }
         }
 

@@ -201,8 +201,7 @@ public class SpecMan : NetworkBehaviour {
 	[Command]
 	void CmdLoginMode(string lMode)
 	{
-		string loginStatus = "player";
-		GameObject.Find ("_NetworkManager").GetComponent<NetworkMan> ().spawnMode = loginStatus;
+		GameObject.Find ("_NetworkManager").GetComponent<NetworkMan> ().spawnMode = "player";
 	}
 
 	void LateUpdate()

@@ -62,10 +62,7 @@ public class NetworkMan : NetworkManager
 
         if (Input.GetKeyDown(KeyCode.I))
         {
-            if (select)
-            {
-            }
-            else
+            if (!select)
             {
                 select = true;
                 StartupServer();
@@ -74,10 +71,7 @@ public class NetworkMan : NetworkManager
 
         if (Input.GetKeyDown(KeyCode.O))
         {
-            if (select)
-            {
-            }
-            else
+            if (!select)
             {
                 select = true;
                 JoinGame();
@@ -86,10 +80,7 @@ public class NetworkMan : NetworkManager
 
         if (Input.GetKeyDown(KeyCode.K))
         {
-            if (select)
-            {
-            }
-            else
+            if (!select)
             {
                 select = true;
                 StartupHost();
@@ -98,10 +89,7 @@ public class NetworkMan : NetworkManager
 
         if (Input.GetKeyDown(KeyCode.L))
         {
-            if (select)
-            {
-            }
-            else
+            if (!select)
             {
                 select = true;
                 LocalJoinGame();
@@ -130,12 +118,10 @@ public class NetworkMan : NetworkManager
 
         serverName = wwwN.text;
 
-        int portNum = serverPort;
-
         string ServerAddURL = "http://gameservice.example/Server.php";
         WWWForm form = new WWWForm();
         form.AddField("nameserverPost", serverName);
-        form.AddField("portPost", portNum);
+        form.AddField("portPost", serverPort);
         WWW www = new WWW(ServerAddURL, form);
         yield return www;
     }
@@ -150,12 +136,10 @@ public class NetworkMan : NetworkManager
         Debug.Log("Remove Server");
 
         yield return new WaitForSeconds(.5f);
-        int portNum = serverPort;
-
         string ServerRemoveURL = "http://gameservice.example/RemoveServer.php";
         WWWForm form = new WWWForm();
         form.AddField("nameserverPost", serverName);
-        form.AddField("portPost", portNum);
+        form.AddField("portPost", serverPort);
         WWW www = new WWW(ServerRemoveURL, form);
         yield return www;
         Debug.Log(www.text);
@@ -205,8 +189,7 @@ public class NetworkMan : NetworkManager
 
     void SetLocalIPAddress()
     {
-        string localhost = "localhost";
-        NetworkManager.singleton.networkAddress = localhost;
+        NetworkManager.singleton.networkAddress = "localhost";
     }
 
     void SetPort()
@@ -250,7 +233,7 @@ public class NetworkMan : NetworkManager
         }
 
         Debug.Log("Client disconnected");
-        string newPId = conn.playerControllers.Count > 0 ? (conn.playerControllers[0].gameObject).name : string.Empty;
+        string newPId = conn.playerControllers.Count > 0 ? conn.playerControllers[0].gameObject.name : string.Empty;
 
         if (newPId.Contains("@"))
         {
@@ -345,7 +328,7 @@ public class NetworkMan : NetworkManager
     IEnumerator SetupConnectedPlayerOnServer(NetworkConnection conn)
     {
         yield return new WaitForSeconds(1f);
-        string pID = (conn.playerControllers[0].gameObject).name;
+        string pID = conn.playerControllers[0].gameObject.name;
         GameObject helloPlayer = GameObject.Find(pID);
         GameManager gameMan = GameObject.Find("_GameManager").GetComponent<GameManager>();
 
@@ -363,7 +346,7 @@ public class NetworkMan : NetworkManager
         {
             currentPlayersConnected--;
 
-            GameObject player = (GameObject)Instantiate(SpecPrefab, Vector3.zero, Quaternion.identity);
+            GameObject player = Instantiate(SpecPrefab, Vector3.zero, Quaternion.identity);
             NetworkServer.AddPlayerForConnection(conn, player, playerControllerId);
         }
         else
@@ -377,7 +360,7 @@ public class NetworkMan : NetworkManager
         currentPlayersConnected--;
 
         NetworkConnection conn = oldPlayer.connectionToClient;
-        GameObject player = (GameObject)Instantiate(SpecPrefab, Vector3.zero, Quaternion.identity);
+        GameObject player = Instantiate(SpecPrefab, Vector3.zero, Quaternion.identity);
         Destroy(oldPlayer.gameObject);
         GameManager manager = GameObject.Find("_GameManager").GetComponent<GameManager>();
         manager.RemovePlayerFromPlayerGOs(oldPlayer.gameObject.name);
