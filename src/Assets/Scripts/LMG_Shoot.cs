@@ -242,9 +242,9 @@ public class LMG_Shoot : NetworkBehaviour {
 				nickController.speedCharges += 1;
 			}
 				if (hit.collider.GetComponentInParent<SheildHandaler>().shieldName == "life"){
-					int damageReduction = damage + bonusDamage;
+					int dmg = damage + bonusDamage;
 					
-					CallCmdLifePlayerHit(damageReduction, player); 
+					CallCmdLifePlayerHit(dmg, player); 
 				}
 			StartCoroutine ("hitIndi", 0.15f);
 				
@@ -287,10 +287,10 @@ public class LMG_Shoot : NetworkBehaviour {
 				}
 			}
 			if (hit.collider.gameObject.name == "life"){
-				int damageReduction = damage + bonusDamage;
+				int dmg = damage + bonusDamage;
 
 
-				CallCmdLifeShieldHit(damageReduction, player); 
+				CallCmdLifeShieldHit(dmg, player); 
 			}
 
 			if (hit.collider.gameObject.name == "reflect" && hit.collider.GetComponentInParent<SheildHandaler>().shieldoutf){
@@ -326,35 +326,35 @@ public class LMG_Shoot : NetworkBehaviour {
 
 	[Command]
 	void CmdLifeShieldHit(int dmg, string playerNme){
-		GameObject HP = GameObject.Find(playerNme);
-		PlayerStats ps = HP.GetComponent<PlayerStats>(); 
+		GameObject player = GameObject.Find(playerNme);
+		PlayerStats ps = player.GetComponent<PlayerStats>(); 
 
 		ps.NetworkcurrentHealth = ps.currentHealth + damage / 3;
 	}
 
 	[Command]
 	void CmdLifePlayerHit(int dmg, string playerNme){
-		GameObject HP = GameObject.Find(playerNme);
-		PlayerStats ps = HP.GetComponent<PlayerStats>(); 
+		GameObject player = GameObject.Find(playerNme);
+		PlayerStats ps = player.GetComponent<PlayerStats>(); 
 
 		ps.NetworkcurrentShieldHealth = ps.currentShieldHealth + damage / 3;
 	}
 
 	[Command]
 	void CmdReflectHit(string name, Vector3 hitPoint){
-		GameObject ps = GameObject.Find(name);
+		GameObject player = GameObject.Find(name);
 
 		int dmg = (damage + bonusDamage) / 2; 
 
-		ps.GetComponent<SheildHandaler> ().reflectDamage = dmg;
-		ps.GetComponent<SheildHandaler> ().CallRpcCreateReflect (hitPoint, dmg, "lmg");
+		player.GetComponent<SheildHandaler> ().reflectDamage = dmg;
+		player.GetComponent<SheildHandaler> ().CallRpcCreateReflect (hitPoint, dmg, "lmg");
 
 	}
 
 	[Command]
 	void CmdAddAbsorbCharge(string name){
-		GameObject ps = GameObject.Find(name);
-		SheildHandaler sh = ps.GetComponent<SheildHandaler>(); 
+		GameObject player = GameObject.Find(name);
+		SheildHandaler sh = player.GetComponent<SheildHandaler>(); 
 
 		sh.NetworkabsorbCharge = sh.absorbCharge + 1; 
 	}
@@ -379,28 +379,28 @@ public class LMG_Shoot : NetworkBehaviour {
 
 	[Command]
 	public void CmdHitPlayer(string playerName){
-		GameObject playerGet = GameObject.Find(playerName);
+		GameObject player = GameObject.Find(playerName);
 
-		playerGet.GetComponent<PlayerStats>().TakeDamage(damage + bonusDamage, gameObject.name); 
+		player.GetComponent<PlayerStats>().TakeDamage(damage + bonusDamage, gameObject.name); 
 
 		bonusDamage = 0; 
 	}
 
 	[Command]
 	public void CmdHitShield(string playerName){
-		GameObject playerGet = GameObject.Find(playerName);
+		GameObject player = GameObject.Find(playerName);
 		
-		playerGet.GetComponent<PlayerStats>().ShieldTakeDamage(damage + bonusDamage);
+		player.GetComponent<PlayerStats>().ShieldTakeDamage(damage + bonusDamage);
 		
 		bonusDamage = 0; 
 	}
 
 	[Command]
 	public void CmdHitPlaceAble(string playerName){
-		GameObject pShield = GameObject.Find(playerName); 
-		GameObject playerGet = pShield.GetComponent<PlaceableShield>().placer;
+		GameObject placedShield = GameObject.Find(playerName); 
+		GameObject placer = placedShield.GetComponent<PlaceableShield>().placer;
 
-		playerGet.GetComponent<PlayerStats>().placeAbleTakeDmg(damage + bonusDamage);
+		placer.GetComponent<PlayerStats>().placeAbleTakeDmg(damage + bonusDamage);
 
 		bonusDamage = 0; 
 	}

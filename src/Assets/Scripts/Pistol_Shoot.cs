@@ -189,8 +189,8 @@ public class Pistol_Shoot : NetworkBehaviour {
     void Hit(RaycastHit hit) {
         //hit the player
         if (hit.collider.name == "BlueCarl") { //because carl is always in the level we dont have to check if carl is still in the level
-            string netnme = hit.collider.GetComponentInParent<SyncRot>().gameObject.name; //find who we shot
-            CmdHitPlayer(netnme); //sync with server
+            string playerName = hit.collider.GetComponentInParent<SyncRot>().gameObject.name; //find who we shot
+            CmdHitPlayer(playerName); //sync with server
             hitInd.SetActive(true);
             if (ShieldHand.shieldName == "speed" && nickController.speedCharges < 2 && sameShot && ShieldHand.hasShield) { //if the shot is the first shot, we are equiped with a speed shield and we have less then 2 speed charges
                 sameShot = false;
@@ -198,15 +198,15 @@ public class Pistol_Shoot : NetworkBehaviour {
             }
             if (hit.collider.GetComponentInParent<SheildHandaler>().shieldName == "life") {
                 int dmg = damage + bonusDamage;
-                CmdLifePlayerHit(dmg, netnme);
+                CmdLifePlayerHit(dmg, playerName);
             }
             StartCoroutine("hitIndi", 0.15f);
         }
         //hit the clone
         //this is done the same statement as player just with a diffrent find function
         if (hit.collider.tag == "clone") {
-            string nele = hit.collider.gameObject.GetComponentInParent<CloneMovement>().owner;
-            CmdHitClone(nele);
+            string owner = hit.collider.gameObject.GetComponentInParent<CloneMovement>().owner;
+            CmdHitClone(owner);
             hitInd.SetActive(true);
             StartCoroutine("hitIndi", 0.15f);
         }
@@ -216,8 +216,8 @@ public class Pistol_Shoot : NetworkBehaviour {
         }
         //shield
         if (hit.collider.tag == "shield") {
-            string nm = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
-            CmdHitShield(nm);
+            string playerName = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitShield(playerName);
             ShieldHit.SetActive(true); //UI set to red
             StartCoroutine("sHitIndi", 0.15f);
             if (ShieldHand.shieldName == "slower" && ShieldHand.hasShield) {
@@ -229,15 +229,15 @@ public class Pistol_Shoot : NetworkBehaviour {
             if (hit.collider.gameObject.name == "absorb" && hit.collider.GetComponentInParent<SheildHandaler>().absorbCharge < 6 && sameShot) {
                 sameShot = false;
                 if(!hit.collider.GetComponentInParent<SheildHandaler>().IsOnBack() && hit.collider.GetComponentInParent<SheildHandaler>().absorbCharge < 6) {
-                    CmdAddAbsorbCharge(nm); //run rpc function to add charge
+                    CmdAddAbsorbCharge(playerName); //run rpc function to add charge
                 }
             }
             if (hit.collider.gameObject.name == "life") {
                 int dmg = damage + bonusDamage;
-                CmdLifeShieldHit(dmg, nm);////runs the command function to hit shield
+                CmdLifeShieldHit(dmg, playerName);////runs the command function to hit shield
             }
             if (hit.collider.gameObject.name == "reflect" && hit.collider.GetComponentInParent<SheildHandaler>().shieldoutf) {
-                CmdReflectHit(nm, hit.point);
+                CmdReflectHit(playerName, hit.point);
             }
         }
         if (hit.collider.name == "PurpleBridgeButton") {
@@ -316,8 +316,8 @@ public class Pistol_Shoot : NetworkBehaviour {
     [Command]
     public void CmdHitPlaceAble(string playerName) {
         GameObject go = GameObject.Find(playerName);
-        GameObject pla = go.GetComponent<PlaceableShield>().placer;
-        pla.GetComponent<PlayerStats>().placeAbleTakeDmg(damage + bonusDamage);
+        GameObject placer = go.GetComponent<PlaceableShield>().placer;
+        placer.GetComponent<PlayerStats>().placeAbleTakeDmg(damage + bonusDamage);
         bonusDamage = 0;
     }
 

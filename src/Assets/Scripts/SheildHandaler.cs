@@ -63,9 +63,9 @@ public class SheildHandaler : NetworkBehaviour
     {
         if (isLocalPlayer)
         {
-            foreach (GameObject gogo in gosToWeaponLayer)
+            foreach (GameObject go in gosToWeaponLayer)
             {
-                gogo.layer = 10;
+                go.layer = 10;
             }
         }
     }
@@ -237,9 +237,9 @@ public class SheildHandaler : NetworkBehaviour
         if (isLocalPlayer)
         {
             sameShot = true;
-            Ray ray2 = new Ray(hitPoint, gameObject.transform.forward);
+            Ray ray = new Ray(hitPoint, gameObject.transform.forward);
             RaycastHit hit;
-            if (Physics.Raycast(ray2, out hit, 1000, mask))
+            if (Physics.Raycast(ray, out hit, 1000, mask))
             {
                 Hit(hit, damage, gunName);
                 LaserBeam(hit, hitPoint);
@@ -251,8 +251,8 @@ public class SheildHandaler : NetworkBehaviour
     {
         if (hit.collider.name == "BlueCarl")
         {
-            string nameP = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
-            CmdHitPlayer(nameP, dmg);
+            string playerName = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitPlayer(playerName, dmg);
             hitInd.SetActive(true);
             StartCoroutine("hitIndi", 0.15f);
 
@@ -271,8 +271,8 @@ public class SheildHandaler : NetworkBehaviour
         }
         if (hit.collider.tag == "shield")
         {
-            string nameP = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
-            CmdHitShield(nameP, dmg);
+            string playerName = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitShield(playerName, dmg);
             ShieldHit.SetActive(true);
             StartCoroutine("sHitIndi", 0.15f);
             if (hit.collider.gameObject.name == "slower")
@@ -291,20 +291,20 @@ public class SheildHandaler : NetworkBehaviour
                         sameShot = false;
                         if (!hit.collider.GetComponentInParent<SheildHandaler>().IsOnBack())
                         {
-                            CmdAddAbsorbCharge(nameP);
+                            CmdAddAbsorbCharge(playerName);
                         }
                     }
                 }
             }
             if(hit.collider.gameObject.name == "life")
             {
-                CmdLifeShieldHit(dmg, nameP);
+                CmdLifeShieldHit(dmg, playerName);
             }
             if (hit.collider.gameObject.name == "reflect")
             {
                 if (hit.collider.GetComponentInParent<SheildHandaler>().shieldoutf == true)
                 {
-                    CmdReflectHit(nameP, hit.point, dmg, gunName);
+                    CmdReflectHit(playerName, hit.point, dmg, gunName);
                 }
             }
         }
@@ -318,15 +318,15 @@ public class SheildHandaler : NetworkBehaviour
     [Command]
     void CmdHitClone(string owner)
     {
-        GameObject Owner = GameObject.Find(owner);
-        Owner.GetComponent<PlayerStats>().DestroyClone();
+        GameObject player = GameObject.Find(owner);
+        player.GetComponent<PlayerStats>().DestroyClone();
     }
     [Command]
     void CmdLifeShieldHit(int dmg, string playerNme)
     {
-        GameObject playerPass = GameObject.Find(playerNme);
-        PlayerStats playStat = playerPass.GetComponent<PlayerStats>();
-        playStat.currentHealth = playStat.currentHealth + (reflectDamage/2);
+        GameObject player = GameObject.Find(playerNme);
+        PlayerStats stats = player.GetComponent<PlayerStats>();
+        stats.currentHealth = stats.currentHealth + (reflectDamage/2);
     }
     [Command]
     void CmdReflectHit(string name, Vector3 hitPoint, int damage, string gunName)
@@ -339,13 +339,13 @@ public class SheildHandaler : NetworkBehaviour
     [Command]
     void CmdAddAbsorbCharge(string name)
     {
-        GameObject Owner = GameObject.Find(name);
-        SheildHandaler Owners = Owner.GetComponent<SheildHandaler>();
-        Owners.absorbCharge = Owners.absorbCharge + 1;
+        GameObject player = GameObject.Find(name);
+        SheildHandaler handler = player.GetComponent<SheildHandaler>();
+        handler.absorbCharge = handler.absorbCharge + 1;
     }
-    void LaserBeam(RaycastHit hit, Vector3 hit2)
+    void LaserBeam(RaycastHit hit, Vector3 origin)
     {
-        laser.SetPosition(0, hit2);
+        laser.SetPosition(0, origin);
         laser.SetPosition(1, hit.point);
         laser.enabled = true;
         StartCoroutine(laserTime());
@@ -353,20 +353,20 @@ public class SheildHandaler : NetworkBehaviour
     [Command]
     public void CmdHitPlayer(string playerName, int damage)
     {
-        GameObject playerPass = GameObject.Find(playerName);
-        playerPass.GetComponent<PlayerStats>().TakeDamage(reflectDamage, gameObject.name);
+        GameObject player = GameObject.Find(playerName);
+        player.GetComponent<PlayerStats>().TakeDamage(reflectDamage, gameObject.name);
     }
     [Command]
     public void CmdHitShield(string playerName, int damage)
     {
-        GameObject playerPass = GameObject.Find(playerName);
-        playerPass.GetComponent<PlayerStats>().ShieldTakeDamage(reflectDamage);
+        GameObject player = GameObject.Find(playerName);
+        player.GetComponent<PlayerStats>().ShieldTakeDamage(reflectDamage);
     }
     [Command]
     public void CmdHitPlaceAble(string playerName, int damage)
     {
-        GameObject playerPass = GameObject.Find(playerName);
-        GameObject placer = playerPass.GetComponent<PlaceableShield>().placer;
+        GameObject player = GameObject.Find(playerName);
+        GameObject placer = player.GetComponent<PlaceableShield>().placer;
         placer.GetComponent<PlayerStats>().placeAbleTakeDmg(reflectDamage);
     }
     [Command]
@@ -540,11 +540,11 @@ public class SheildHandaler : NetworkBehaviour
             OPShieldPos(leftV, leftQ, false);
         }
     }
-    public void OPShieldPos(Vector3 posi, Vector3 angll, bool isFrnt)
+    public void OPShieldPos(Vector3 pos, Vector3 angles, bool isFront)
     {
-        shields[shieldIndex].transform.localPosition = posi;
-        shields[shieldIndex].transform.localEulerAngles = angll;
-        if (isFrnt)
+        shields[shieldIndex].transform.localPosition = pos;
+        shields[shieldIndex].transform.localEulerAngles = angles;
+        if (isFront)
         {
             string currentWeapon = WeaponSelectScript.CurrentWeapon;
             if (currentWeapon == "pistol")
@@ -631,90 +631,90 @@ public class SheildHandaler : NetworkBehaviour
         shields[shieldIndex].SetActive(false);
         shields[shieldIndex].transform.localPosition = backV;
         shields[shieldIndex].transform.localEulerAngles = backQ;
-        string currentW = WeaponSelectScript.CurrentWeapon;
-        if (currentW == "pistol")
+        string currentWeapon = WeaponSelectScript.CurrentWeapon;
+        if (currentWeapon == "pistol")
         {
             pistolScript.Gun();
             pistolScript.bulletDev = 0;
         }
-        if (currentW == "shotgun")
+        if (currentWeapon == "shotgun")
         {
             shotgunScript.Gun();
             shotgunScript.bulletDev = 0;
         }
-        if (currentW == "lmg")
+        if (currentWeapon == "lmg")
         {
             lmgScript.Gun();
             lmgScript.bulletDev = 0;
         }
-        if (currentW == "smg")
+        if (currentWeapon == "smg")
         {
             smgScript.Gun();
             smgScript.bulletDev = 0;
         }
         if (isLocalPlayer == false)
         {
-            if (currentW == "pistol")
+            if (currentWeapon == "pistol")
             {
                 pistolScript.GunThird();
             }
-            if (currentW == "shotgun")
+            if (currentWeapon == "shotgun")
             {
                 shotgunScript.GunThird();
             }
-            if (currentW == "lmg")
+            if (currentWeapon == "lmg")
             {
                 lmgScript.GunThird();
             }
-            if (currentW == "smg")
+            if (currentWeapon == "smg")
             {
                 smgScript.GunThird();
             }
         }
         if (notRespawning)
         {
-            StartCoroutine(DoubleCheckHasGunAfterShieldDies(currentW));
+            StartCoroutine(DoubleCheckHasGunAfterShieldDies(currentWeapon));
         }
     }
 
-    IEnumerator DoubleCheckHasGunAfterShieldDies(string currentW)
+    IEnumerator DoubleCheckHasGunAfterShieldDies(string currentWeapon)
     {
         yield return new WaitForSeconds(0.5f);
-        if (currentW == "pistol")
+        if (currentWeapon == "pistol")
         {
             pistolScript.Gun();
             pistolScript.bulletDev = 0;
         }
-        if (currentW == "shotgun")
+        if (currentWeapon == "shotgun")
         {
             shotgunScript.Gun();
             shotgunScript.bulletDev = 0;
         }
-        if (currentW == "lmg")
+        if (currentWeapon == "lmg")
         {
             lmgScript.Gun();
             lmgScript.bulletDev = 0;
         }
-        if (currentW == "smg")
+        if (currentWeapon == "smg")
         {
             smgScript.Gun();
             smgScript.bulletDev = 0;
         }
         if (isLocalPlayer == false)
         {
-            if (currentW == "pistol")
+            if (currentWeapon == "pistol")
             {
                 pistolScript.GunThird();
             }
-            if (currentW == "shotgun")
+            if (currentWeapon == "shotgun")
             {
                 shotgunScript.GunThird();
             }
-            if (currentW == "lmg")
+            if (currentWeapon == "lmg")
             {
                 lmgScript.GunThird();
             }
-            if (currentW == "smg")
+            if (currentWeapon == "smg")
             {
                 smgScript.GunThird();
             }

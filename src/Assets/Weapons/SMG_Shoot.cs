@@ -264,8 +264,8 @@ public class SMG_Shoot : NetworkBehaviour {
 	[Command]
 	void CmdAddAbsorbCharge(string name) {
 		GameObject player = GameObject.Find (name);
-		SheildHandaler pS = player.GetComponent<SheildHandaler> ();
-		pS.NetworkabsorbCharge = pS.absorbCharge + 1;
+		SheildHandaler shieldHand = player.GetComponent<SheildHandaler> ();
+		shieldHand.NetworkabsorbCharge = shieldHand.absorbCharge + 1;
 	}
 	[Command]
 	void CmdPurpleBridgeButton() {
@@ -284,8 +284,8 @@ public class SMG_Shoot : NetworkBehaviour {
 
 	[Command]
 	public void CmdHitPlayer(string playerName) {
-		GameObject pS = GameObject.Find (playerName);
-		pS.GetComponent<PlayerStats> ().TakeDamage (damage + bonusDamage, this.gameObject.name);
+		GameObject player = GameObject.Find (playerName);
+		player.GetComponent<PlayerStats> ().TakeDamage (damage + bonusDamage, this.gameObject.name);
 		bonusDamage = 0;
 
 
@@ -293,15 +293,15 @@ public class SMG_Shoot : NetworkBehaviour {
 	}
 	[Command]
 	public void CmdHitShield(string playerName) {
-		GameObject pS = GameObject.Find (playerName);
-		pS.GetComponent<PlayerStats> ().ShieldTakeDamage (damage + bonusDamage);
+		GameObject player = GameObject.Find (playerName);
+		player.GetComponent<PlayerStats> ().ShieldTakeDamage (damage + bonusDamage);
 		bonusDamage = 0;
 	}
 	[Command]
 	public void CmdHitPlaceAble(string playerName) {
-		GameObject pS = GameObject.Find (playerName);
-		GameObject player = pS.GetComponent<PlaceableShield> ().placer;
-		player.GetComponent<PlayerStats> ().placeAbleTakeDmg (damage + bonusDamage);
+		GameObject placedShield = GameObject.Find (playerName);
+		GameObject placer = placedShield.GetComponent<PlaceableShield> ().placer;
+		placer.GetComponent<PlayerStats> ().placeAbleTakeDmg (damage + bonusDamage);
 		bonusDamage = 0;
 	}
 	IEnumerator waitToReload(float s) {

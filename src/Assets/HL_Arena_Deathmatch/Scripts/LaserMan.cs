@@ -16,7 +16,7 @@ public class LaserMan : NetworkBehaviour
     bool updateLaserOriginSMG = false;
     bool updateLaserOriginLMG = false;
 
-    int numH = 0;
+    int laserIndex = 0;
 
     public AudioSource aS;
     public AudioClip pistolShot;
@@ -58,10 +58,10 @@ public class LaserMan : NetworkBehaviour
                 aS.Play();
 
                 updateLaserOriginS = true;
-                laser.SetPosition(numH, hitPoint);
+                laser.SetPosition(laserIndex, hitPoint);
                 laser.enabled = true;
                 StartCoroutine("laserTime");
-                numH = numH + 2;
+                laserIndex = laserIndex + 2;
             }
 
             if (gunName == "lmg")
@@ -201,6 +201,6 @@ public class LaserMan : NetworkBehaviour
         updateLaserOriginP = false;
         updateLaserOriginSMG = false;
         updateLaserOriginLMG = false;
-        numH = 0;
+        laserIndex = 0;
     }
 }

@@ -37,7 +37,7 @@ public Transform laserOrigin;
 private bool updateLaserOrigin;
 public LaserMan laserMan;
 public int shootTimes;
-private int numH;
+private int laserIndex;
 public SheildHandaler ShieldHand;
 private bool sameShot;
 private bool waitToShootB;
@@ -129,7 +129,7 @@ void OnEnable()
             nickController.applyRecoil = 2;
             shootRay=false;
         }
-        numH = 0;
+        laserIndex = 0;
         Debug.DrawRay(debugRay.origin,debugRay.direction, Color.red,1000);
         if(updateLaserOrigin)
         {
@@ -204,13 +204,13 @@ void OnEnable()
         laserMan.CallReceiveShot(hitPoint,"shotgun");
     }
 
-    void Hit(RaycastHit hit,int rayName)
+    void Hit(RaycastHit hit,int rayRange)
     {
         if (hit.collider.gameObject.name == "BlueCarl")
         {
             
-            string Pname = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
-            CmdHitPlayer(Pname,rayName);
+            string playerName = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitPlayer(playerName,rayRange);
             hitInd.SetActive(true);
             if (ShieldHand.shieldName == "speed" && (nickController.speedCharges < 2) && sameShot && ShieldHand.hasShield)
             {
@@ -220,7 +220,7 @@ void OnEnable()
             if (hit.collider.GetComponentInParent<SheildHandaler>().shieldName == "life")
             {
                 int dmg = damage + bonusDamage;
-                CmdLifePlayerHit(dmg,Pname);
+                CmdLifePlayerHit(dmg,playerName);
             }
 
                 StartCoroutine("hitIndi",0.15f);
@@ -238,8 +238,8 @@ void OnEnable()
         }
         if (hit.collider.gameObject.tag == "shield")
         {
-            string Sname = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
-            CmdHitShield(Sname);
+            string playerName = hit.collider.GetComponentInParent<SyncRot>().gameObject.name;
+            CmdHitShield(playerName);
                 ShieldHit.SetActive(true);
                 StartCoroutine("sHitIndi", 0.15f);
             if (ShieldHand.shieldName == "slower" && ShieldHand.hasShield)
@@ -256,17 +256,17 @@ void OnEnable()
                 sameShot=false;
                 if (!hit.collider.GetComponentInParent<SheildHandaler>().IsOnBack() && hit.collider.GetComponentInParent<SheildHandaler>().absorbCharge < 6)
                 {
-                    CmdAddAbsorbCharge(Sname);
+                    CmdAddAbsorbCharge(playerName);
                 }
             }
             if (hit.collider.gameObject.name == "life")
             {
                 int dmg = damage + bonusDamage;
-                CmdLifeShieldHit(dmg,Sname);
+                CmdLifeShieldHit(dmg,playerName);
             }
             if (hit.collider.gameObject.name == "reflect" && hit.collider.GetComponentInParent<SheildHandaler>().shieldoutf)
             {
-                CmdReflectHit(Sname, hit.point);
+                CmdReflectHit(playerName, hit.point);
             }
         }
         if (hit.collider.tag == "placedShield")
@@ -297,16 +297,16 @@ void OnEnable()
     [Command]
     void CmdLifeShieldHit(int dmg,string playerNme)
     {
-        GameObject play = GameObject.Find(playerNme);
-        PlayerStats playerStats = play.GetComponent<PlayerStats>();
+        GameObject player = GameObject.Find(playerNme);
+        PlayerStats playerStats = player.GetComponent<PlayerStats>();
             playerStats.currentHealth = playerStats.currentHealth + damage/3;
         
     }
      [Command]
     void CmdLifePlayerHit(int dmg,string playerNme)
     {
-        GameObject play = GameObject.Find(playerNme);
-        PlayerStats playerStats = play.GetComponent<PlayerStats>();
+        GameObject player = GameObject.Find(playerNme);
+        PlayerStats playerStats = player.GetComponent<PlayerStats>();
 
             playerStats.currentShieldHealth = playerStats.currentShieldHealth + damage/3;
         
@@ -351,21 +351,21 @@ void OnEnable()
 	void LaserBeam(RaycastHit hit)
 	{
         updateLaserOrigin = true;
-		laser.SetPosition(numH, hit.point);
+		laser.SetPosition(laserIndex, hit.point);
         laser.enabled=true;
         StartCoroutine("laserTime");
-        numH+=2;
+        laserIndex+=2;
 	}
         [Command]
-        public void CmdHitPlayer(string playerName,int rayName)
+        public void CmdHitPlayer(string playerName,int rayRange)
         {
             GameObject player = GameObject.Find(playerName);
-            if(rayName==0)
+            if(rayRange==0)
             {
                 player.GetComponent<PlayerStats>().TakeDamage(damage + bonusDamage, gameObject.name);
                 bonusDamage = 0;
             }
-            if(rayName==1)
+            if(rayRange==1)
             {
                 player.GetComponent<PlayerStats>().TakeDamage(damagef + bonusDamage, gameObject.name);
                 bonusDamage = 0;
