@@ -46,9 +46,9 @@ public class GameManager : NetworkBehaviour
     private GameObject pickupP2;
 
     //Round Countdown stuff
-    private bool CountitDown;
+    private bool countingDown;
     private int countdown;
-    private float cd;
+    private float countdownTime;
     public Text countDownText;
 
     //the Players host. server based.
@@ -104,9 +104,9 @@ public class GameManager : NetworkBehaviour
 
     void Update()
     {
-        if (CountitDown)
+        if (countingDown)
         {
-            countdown = (int)(cd -= Time.deltaTime);
+            countdown = (int)(countdownTime -= Time.deltaTime);
             countDownText.text = countdown.ToString();
         }
     }
@@ -162,7 +162,7 @@ public class GameManager : NetworkBehaviour
     public void kickPlayer(string playerName)
     {
         string nameAdd = "@" + playerName;
-        GameObject obj = playerGOs.Find(Obj => Obj.name == nameAdd);
+        GameObject obj = playerGOs.Find(p => p.name == nameAdd);
         
         NetworkIdentity nid = obj.GetComponent<NetworkIdentity>();
         nid.connectionToClient.Disconnect();
@@ -251,7 +251,7 @@ public class GameManager : NetworkBehaviour
     public void teamSwap(string playerName)
     {
         string nameAdd = "@" + playerName;
-        GameObject obj = playerGOs.Find(Obj => Obj.name == nameAdd);
+        GameObject obj = playerGOs.Find(p => p.name == nameAdd);
         obj.GetComponent<PlayerFlag>().switchTeam();
         ColorForAll();
 
@@ -262,7 +262,7 @@ public class GameManager : NetworkBehaviour
     [ServerCallback]
     public void RemovePlayerFromPlayerGOs(string name)
     {
-        GameObject obj = playerGOs.Find(Obj => Obj.name == name);
+        GameObject obj = playerGOs.Find(p => p.name == name);
         playerGOs.Remove(obj);
 
         // updates scoreboard on all clients
@@ -285,10 +285,10 @@ public class GameManager : NetworkBehaviour
 
     public void newPlayerJoined()
     {
-        StartCoroutine(newPlayerJ());
+        StartCoroutine(newPlayerBaseFlags());
     }
 
-    IEnumerator newPlayerJ()
+    IEnumerator newPlayerBaseFlags()
     {
         yield return new WaitForSeconds(1.5f);
         redBaseFlag.GetComponent<FlagManager>().NewJoinBaseFlag();
@@ -342,9 +342,9 @@ public class GameManager : NetworkBehaviour
     }
 
     [ClientRpc]
-    void RpcSpeedChanger(string PlayersName)
+    void RpcSpeedChanger(string playerName)
     {
-        GameObject obj = GameObject.Find(PlayersName);
+        GameObject obj = GameObject.Find(playerName);
         if (obj.GetComponent<SheildHandaler>().hasShield)
         {
             obj.GetComponent<NickController>().SpeedIncreaseOrDecrease(7f, 3f);
@@ -362,19 +362,19 @@ public class GameManager : NetworkBehaviour
     }
 
     [ServerCallback]
-    public void openDoor(string dName)
+    public void openDoor(string doorName)
     {
         foreach (GameObject obj in playerGOs)
         {
-            obj.GetComponent<doors>().CallRpcOpenDoor(dName);
+            obj.GetComponent<doors>().CallRpcOpenDoor(doorName);
         }
     }
     [ServerCallback]
-    public void closeDoor(string dName)
+    public void closeDoor(string doorName)
     {
         foreach (GameObject obj in playerGOs)
         {
-            obj.GetComponent<doors>().CallRpcCloseDoor(dName);
+            obj.GetComponent<doors>().CallRpcCloseDoor(doorName);
         }
     }
 
@@ -488,14 +488,14 @@ public class GameManager : NetworkBehaviour
 
     IEnumerator roundCountdown()
     {
-        cd = 30;
-        CountitDown = true;
+        countdownTime = 30;
+        countingDown = true;
         yield return new WaitForSeconds(30);
-        CountitDown = false;
+        countingDown = false;
         countDownText.text = string.Empty;
-        RoundCountdown2();
+        EndRoundCountdown();
     }
-    void RoundCountdown2()
+    void EndRoundCountdown()
     {
         GameObject myPlayer = GameObject.FindGameObjectWithTag("myPlayer");
         myPlayer.GetComponent<NickController>().canControlMovement = true;

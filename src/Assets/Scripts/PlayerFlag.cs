@@ -111,16 +111,16 @@ public class PlayerFlag : NetworkBehaviour {
 
 	//////////// Server drop flag where the player died ///////////////
 	[Server]
-	public void DieAbove0(Vector3 plyerPos){
+	public void DieAbove0(Vector3 playerPos){
 		if(isRed && hasCarryFlag){ //red player carrying blue flag
 			hasCarryFlag = false; //does not have flag
-			dFlag = Instantiate (BlueDroppedFlag, plyerPos, Quaternion.identity); //spawn dropped blue flag on server
-			RpcDropFlag(plyerPos); //spawn dropped flag on clients
+			dFlag = Instantiate (BlueDroppedFlag, playerPos, Quaternion.identity); //spawn dropped blue flag on server
+			RpcDropFlag(playerPos); //spawn dropped flag on clients
 			GameObject.Find ("_GameManager").GetComponent<GameManager>().BlueFlagOnGround = true; //blue flag is on the ground
 		}else if(isBlue && hasCarryFlag){ //blue player carrying red flag
 			hasCarryFlag = false; //does not have flag
-			dFlag = Instantiate (RedDroppedFlag, plyerPos, Quaternion.identity); //spawn dropped red flag on server
-			RpcDropFlag(plyerPos); //spawn dropped flag on clients
+			dFlag = Instantiate (RedDroppedFlag, playerPos, Quaternion.identity); //spawn dropped red flag on server
+			RpcDropFlag(playerPos); //spawn dropped flag on clients
 			GameObject.Find ("_GameManager").GetComponent<GameManager>().RedFlagOnGround = true; //red flag is on the ground
 		}
 	}
@@ -140,21 +140,21 @@ public class PlayerFlag : NetworkBehaviour {
 	//////////// Command pick up Dropped flag code //////////////////////////
 	//pass true then check for blue flag or red flag
 	[Command]
-	public void CmdPickupDroppedFlag(bool trueBlue){
-		if(trueBlue){//if true is blue flag
-			DroppedFlag dScript = GameObject.Find ("Blue Flag(Clone)").GetComponent<DroppedFlag> ();//find dropped blue flag
-			bool drdm = dScript.redeem ();//carryout redeem function in dropped flag script (check if flag for pickup)
-			Debug.Log ("Reedeem: " + drdm);//debug to tell if we can pick it up on server
+	public void CmdPickupDroppedFlag(bool isBlueFlag){
+		if(isBlueFlag){//if true is blue flag
+			DroppedFlag droppedFlag = GameObject.Find ("Blue Flag(Clone)").GetComponent<DroppedFlag> ();//find dropped blue flag
+			bool redeemed = droppedFlag.redeem ();//carryout redeem function in dropped flag script (check if flag for pickup)
+			Debug.Log ("Reedeem: " + redeemed);//debug to tell if we can pick it up on server
 
-			if(drdm && isBlue){//dropped flag is blue and player is blue
-				Destroy(dScript.gameObject);//destroy the flag
+			if(redeemed && isBlue){//dropped flag is blue and player is blue
+				Destroy(droppedFlag.gameObject);//destroy the flag
 
 				RpcDestroyDroppedFlag("Blue Flag(Clone)");
 
 				GameObject.Find ("Blue Flag").GetComponent<FlagManager> ().hasBaseFlag = true;//set base flag back to true
 				GameObject.Find ("_GameManager").GetComponent<GameManager>().BlueFlagOnGround = false;//make sure gameManager knows its back on base
-			}else if(drdm && isRed){//player is red and dropped falg is blue picking up enemy 
-				Destroy(dScript.gameObject);//destroy the flag
+			}else if(redeemed && isRed){//player is red and dropped falg is blue picking up enemy 
+				Destroy(droppedFlag.gameObject);//destroy the flag
 
 				RpcDestroyDroppedFlag("Blue Flag(Clone)");
 
@@ -164,20 +164,20 @@ public class PlayerFlag : NetworkBehaviour {
 				shieldHand.pickUpFlag ();
 			}
 
-		}else if(!trueBlue){//if rue is false (check for red flag)
-			DroppedFlag dScript = GameObject.Find ("Red Flag(Clone)").GetComponent<DroppedFlag> ();//find red dropped flag
-			bool drdm = dScript.redeem ();//carry out redeem function for dropped script
-			Debug.Log ("Reedeem: " + drdm);//debug for server log
+		}else if(!isBlueFlag){//if rue is false (check for red flag)
+			DroppedFlag droppedFlag = GameObject.Find ("Red Flag(Clone)").GetComponent<DroppedFlag> ();//find red dropped flag
+			bool redeemed = droppedFlag.redeem ();//carry out redeem function for dropped script
+			Debug.Log ("Reedeem: " + redeemed);//debug for server log
 
-			if(drdm && isRed){//dropped falg is red and player is red
-				Destroy(dScript.gameObject);//destroy flag
+			if(redeemed && isRed){//dropped falg is red and player is red
+				Destroy(droppedFlag.gameObject);//destroy flag
 
 				RpcDestroyDroppedFlag("Red Flag(Clone)");
 
 				GameObject.Find ("Red Flag").GetComponent<FlagManager> ().hasBaseFlag = true;//set base flag back to true
 				GameObject.Find ("_GameManager").GetComponent<GameManager>().RedFlagOnGround = false;//make sure gameManager knows its back on base
-			}else if(drdm && isBlue){//dropped falg is red and player is blue
-				Destroy(dScript.gameObject);//destroy flag
+			}else if(redeemed && isBlue){//dropped falg is red and player is blue
+				Destroy(droppedFlag.gameObject);//destroy flag
 
 				RpcDestroyDroppedFlag("Red Flag(Clone)");
 
@@ -235,16 +235,16 @@ public class PlayerFlag : NetworkBehaviour {
 
 	////// Drop flag ///////////
 	[ClientRpc]
-	public void RpcDropFlag(Vector3 spwn){//function to drop when player died
+	public void RpcDropFlag(Vector3 dropPos){//function to drop when player died
 		if(isRed){//player is red
-			dFlag = Instantiate (BlueDroppedFlag, spwn, Quaternion.identity);//spwan dropped blue flag at given position
+			dFlag = Instantiate (BlueDroppedFlag, dropPos, Quaternion.identity);//spwan dropped blue flag at given position
 			if(isLocalPlayer){//player is local player give dropped flag them name
 				dFlag.GetComponent<DroppedFlag>().pName = this.gameObject.name;//give the dropped flag the players name tag
 			}
 			GameObject.Find ("Red Flag").GetComponent<FlagManager> ().GroundFlagUI(true);//tell both sides someone has dropped the opponents flag
 
 		}else if(isBlue){//player is blue spawn red dropped flag
-			dFlag = Instantiate (RedDroppedFlag, spwn, Quaternion.identity);//spawn dropped red flag
+			dFlag = Instantiate (RedDroppedFlag, dropPos, Quaternion.identity);//spawn dropped red flag
 			if(isLocalPlayer){//player is local player give dropped flag them name
 				dFlag.GetComponent<DroppedFlag>().pName = this.gameObject.name;//give the dropped flag the players name tag
 			}

@@ -67,7 +67,7 @@ public class PlayerStats : NetworkBehaviour{
 	public Text shieldText;
 	public CanvasGroup PlayerHud;
 	public GameObject teamSelectCanvas;
-	private bool tSelect = false;
+	private bool teamSelectShown = false;
 	public bool hasPickedTeam = false;
 	public Text purplePlayerCount;
 	public Text greenPlayerCount;
@@ -104,11 +104,11 @@ public class PlayerStats : NetworkBehaviour{
 				greenPlayerCount.text= "Player Count: " + GameObject.Find("_GameManager").GetComponent<GameManager>().greenPlayers.ToString();
 			}
 
-			if(!tSelect){
+			if(!teamSelectShown){
 				if(!teamSelectCanvas.activeInHierarchy){
 					teamSelectCanvas.SetActive(true);
 				} else {
-					tSelect = true;
+					teamSelectShown = true;
 				}
 			}
 
@@ -277,13 +277,13 @@ public class PlayerStats : NetworkBehaviour{
 				stats.kills = stats.kills + 1;
 				stats.RpcShowKillInd();
 				stats.clonerCharges = stats.clonerCharges + 1;
-				foreach(KeyValuePair<string, int> v in playersHitBy) {
-					if(v.Value >= 75) {
-						if(v.Key != playerID) {
-							PlayerStats hitList = GameObject.Find(v.Key).GetComponent<PlayerStats>();
-							hitList.kills = hitList.kills + 1;
+				foreach(KeyValuePair<string, int> hitBy in playersHitBy) {
+					if(hitBy.Value >= 75) {
+						if(hitBy.Key != playerID) {
+							PlayerStats assister = GameObject.Find(hitBy.Key).GetComponent<PlayerStats>();
+							assister.kills = assister.kills + 1;
 							stats.clonerCharges = stats.clonerCharges + 1;
-							hitList.RpcShowAssistInd();
+							assister.RpcShowAssistInd();
 						}
 					}
 				}
@@ -418,7 +418,7 @@ public class PlayerStats : NetworkBehaviour{
 		
 
 	[ClientRpc]
-	void RpcDie(Vector3 plyerPos, bool needsPos) { //Rpc to kill the Client
+	void RpcDie(Vector3 playerPos, bool needsPos) { //Rpc to kill the Client
 		shieldHand.notRespawning = false;
 			if(isLocalPlayer){
 				gameObject.transform.position = fspawnPos; //back to the first spawn
@@ -426,15 +426,15 @@ public class PlayerStats : NetworkBehaviour{
 
 				weaponSelect.EnableWS(); //equip the pistol
 
-				Pistol_Shoot gunBehav = GetComponent<Pistol_Shoot>(); //stop shooting
-				gunBehav.shootRay = false;
-				gunBehav.shootRay2 = false;
-				gunBehav.waitToShootB = false;
-				gunBehav.waitToShootB2 = false;
+				Pistol_Shoot pistol = GetComponent<Pistol_Shoot>(); //stop shooting
+				pistol.shootRay = false;
+				pistol.shootRay2 = false;
+				pistol.waitToShootB = false;
+				pistol.waitToShootB2 = false;
 				weaponSelect.ResetBulletDev(); //reset bullet trail of gun
 
 				if(needsPos){
-					GetComponent<PlayerFlag>().CmdCallDieAbove(plyerPos); //spawn the circle flags
+					GetComponent<PlayerFlag>().CmdCallDieAbove(playerPos); //spawn the circle flags
 				} else {
 					GetComponent<PlayerFlag>().CmdCallDieBelow(); //spawn the circle flags
 				}
@@ -465,14 +465,14 @@ public class PlayerStats : NetworkBehaviour{
 	}
 
 	[ServerCallback]
-	public void callSetSpawn(Transform spwn, string team){ //server call for front line cap points
+	public void callSetSpawn(Transform spawn, string team){ //server call for front line cap points
 		if(!NetworkServer.active){
 			return;
 		}
 		if(!hasPickedTeam){
 			hasPickedTeam = true;
-			spawnPos = spwn.position;
-			spawnRot = spwn.rotation;
+			spawnPos = spawn.position;
+			spawnRot = spawn.rotation;
 			weaponSelect.TeamSelectedCanDeploy();
 			RpcTeamSelected(team);
 			if(team == "purple"){
@@ -498,9 +498,9 @@ public class PlayerStats : NetworkBehaviour{
 		}
 	}
 
-	public void recallSetSpawn(Transform spwn){ //recall sheild call
-		spawnPos = spwn.position;
-		spawnRot = spwn.rotation;
+	public void recallSetSpawn(Transform spawn){ //recall sheild call
+		spawnPos = spawn.position;
+		spawnRot = spawn.rotation;
 		StartCoroutine("recall");
 	}
 
@@ -549,8 +549,8 @@ public class PlayerStats : NetworkBehaviour{
 	[Command]
 	public void CmdSendKnockBack(string pName, Vector3 shieldRot){ //pName is the player the  thing is attached too, send a shield rot for direction of knockback
 		Debug.Log("Knock Back Received!");
-		GameObject player1 = GameObject.Find(pName);
-		player1.GetComponent<PlayerStats>().RpcKnockBack(shieldRot);
+		GameObject player = GameObject.Find(pName);
+		player.GetComponent<PlayerStats>().RpcKnockBack(shieldRot);
 
 
 	}
@@ -629,11 +629,11 @@ public class PlayerStats : NetworkBehaviour{
 		}
 	}
 
-	IEnumerator shieldHealthDecay(int shieldHSave){ // this is what drains your sheild gradually back to the saved value after a charge is used
+	IEnumerator shieldHealthDecay(int savedShieldHealth){ // this is what drains your sheild gradually back to the saved value after a charge is used
 		yield return new WaitForSeconds(.25f);
-		if(currentShieldHealth > shieldHSave && decayOn == true){
+		if(currentShieldHealth > savedShieldHealth && decayOn == true){
 			currentShieldHealth = currentShieldHealth -1;
-			StartCoroutine(shieldHealthDecay(shieldHSave));
+			StartCoroutine(shieldHealthDecay(savedShieldHealth));
 		} else {
 			decayOn = false;
 		}

@@ -45,12 +45,12 @@ public class Score : NetworkBehaviour {
 
 		//Send each player's account name to the GamesPlayed table (names are stored like (@)name(~), so trim())
 		string AddGP_URL = "http://games.example/GamesPlayed.php";
-		foreach(GameObject gob in gameM.playerGOs){
+		foreach(GameObject player in gameM.playerGOs){
 			WWWForm GPform = new WWWForm();
-			string playerName = gob.name.Trim ('@', '~');
+			string playerName = player.name.Trim ('@', '~');
 			Debug.Log ("Names: " + playerName);
 			GPform.AddField("playerName", playerName);
-			WWW wwm = new WWW(AddGP_URL, GPform);
+			WWW www = new WWW(AddGP_URL, GPform);
 		}
 	}
 

@@ -99,13 +99,13 @@ public class WeaponSelect : NetworkBehaviour
     public GameObject CloneLock;
 
     private Color buttonColor = new Color32(50, 50, 50, 255);
-    private Color buttonColor2 = new Color32(61, 114, 63, 255);
+    private Color selectedButtonColor = new Color32(61, 114, 63, 255);
 
 
 
     public Camera KarlCam;
-    private string ShieldLoginURL = "http://game-stats.example/ShieldData.php";
-    private string GunLoginURL = "http://game-stats.example/GunData.php";
+    private string ShieldDataURL = "http://game-stats.example/ShieldData.php";
+    private string GunDataURL = "http://game-stats.example/GunData.php";
 
 
 
@@ -215,9 +215,9 @@ public class WeaponSelect : NetworkBehaviour
 
     }
 
-    void UpdateShieldLocks(int sU)
+    void UpdateShieldLocks(int unlocks)
     {
-        ShieldUnlocks = sU;
+        ShieldUnlocks = unlocks;
         if (isLocalPlayer)
         {
             for (var p = ShieldUnlocks; p > 0; p--)
@@ -227,9 +227,9 @@ public class WeaponSelect : NetworkBehaviour
         }
     }
 
-    void UpdateGunLocks(int gU)
+    void UpdateGunLocks(int unlocks)
     {
-        GunUnlocks = gU;
+        GunUnlocks = unlocks;
         if (isLocalPlayer)
         {
             for (var p = GunUnlocks; p > 0; p--)
@@ -371,7 +371,7 @@ public class WeaponSelect : NetworkBehaviour
         
         if (GunUnlocks >= 1)
         {
-            PistolButton.color = buttonColor2;
+            PistolButton.color = selectedButtonColor;
             ShotgunButton.color = buttonColor;
             SMGButton.color = buttonColor;
             LMGButton.color = buttonColor;
@@ -388,7 +388,7 @@ public class WeaponSelect : NetworkBehaviour
         if (GunUnlocks >= 2)
         {
             PistolButton.color = buttonColor;
-            ShotgunButton.color = buttonColor2;
+            ShotgunButton.color = selectedButtonColor;
             SMGButton.color = buttonColor;
             LMGButton.color = buttonColor;
 
@@ -396,13 +396,13 @@ public class WeaponSelect : NetworkBehaviour
         }
         else {
             ShotLock.SetActive(true);
-            StartCoroutine(lockShot(ShotLock));
+            StartCoroutine(hideLock(ShotLock));
         }
     }
-    private IEnumerator lockShot(GameObject no)
+    private IEnumerator hideLock(GameObject lockIcon)
     {
         yield return new WaitForSeconds(2);
-        no.SetActive(false);
+        lockIcon.SetActive(false);
     }
 
 
@@ -413,12 +413,12 @@ public class WeaponSelect : NetworkBehaviour
             PistolButton.color = buttonColor;
             ShotgunButton.color = buttonColor;
             SMGButton.color = buttonColor;
-            LMGButton.color = buttonColor2;
+            LMGButton.color = selectedButtonColor;
 
             CmdWeaponSelected("lmg");
         }else {
             LMGLock.SetActive(true);
-            StartCoroutine(lockShot(LMGLock));
+            StartCoroutine(hideLock(LMGLock));
         }
     }
 
@@ -429,13 +429,13 @@ public class WeaponSelect : NetworkBehaviour
         {
             PistolButton.color = buttonColor;
             ShotgunButton.color = buttonColor;
-            SMGButton.color = buttonColor2;
+            SMGButton.color = selectedButtonColor;
             LMGButton.color = buttonColor;
 
             CmdWeaponSelected("smg");
         }else {
             SMGLock.SetActive(true);
-            StartCoroutine(lockShot(SMGLock));
+            StartCoroutine(hideLock(SMGLock));
         }
     }
 
@@ -444,7 +444,7 @@ public class WeaponSelect : NetworkBehaviour
     {
         if (ShieldUnlocks >= 6)
         {
-            CaptureButton.color = buttonColor2;
+            CaptureButton.color = selectedButtonColor;
             SlowButton.color = buttonColor;
             KnockButton.color = buttonColor;
             PlaceButton.color = buttonColor;
@@ -457,7 +457,7 @@ public class WeaponSelect : NetworkBehaviour
             CmdShieldSelected("shield2", "capture", "defensive");
         }else {
             CaptureLock.SetActive(true);
-            StartCoroutine(lockShot(CaptureLock));
+            StartCoroutine(hideLock(CaptureLock));
         }
     }
 
@@ -466,7 +466,7 @@ public class WeaponSelect : NetworkBehaviour
         if (ShieldUnlocks >= 1)
         {
             CaptureButton.color = buttonColor;
-            SlowButton.color = buttonColor2;
+            SlowButton.color = selectedButtonColor;
             KnockButton.color = buttonColor;
             PlaceButton.color = buttonColor;
             SpeedButton.color = buttonColor;
@@ -485,7 +485,7 @@ public class WeaponSelect : NetworkBehaviour
         {
             CaptureButton.color = buttonColor;
             SlowButton.color = buttonColor;
-            KnockButton.color = buttonColor2;
+            KnockButton.color = selectedButtonColor;
             PlaceButton.color = buttonColor;
             SpeedButton.color = buttonColor;
             AbsorbButton.color = buttonColor;
@@ -495,7 +495,7 @@ public class WeaponSelect : NetworkBehaviour
             CmdShieldSelected("shield3", "knock", "offensive");
         }else {
             KnockLock.SetActive(true);
-            StartCoroutine(lockShot(KnockLock));
+            StartCoroutine(hideLock(KnockLock));
         }
     }
 
@@ -506,7 +506,7 @@ public class WeaponSelect : NetworkBehaviour
             CaptureButton.color = buttonColor;
             SlowButton.color = buttonColor;
             KnockButton.color = buttonColor;
-            PlaceButton.color = buttonColor2;
+            PlaceButton.color = selectedButtonColor;
             SpeedButton.color = buttonColor;
             AbsorbButton.color = buttonColor;
             ReflectButton.color = buttonColor;
@@ -516,7 +516,7 @@ public class WeaponSelect : NetworkBehaviour
             CmdShieldSelected("shield3", "place", "defensive");
         }else {
             PlaceLock.SetActive(true);
-            StartCoroutine(lockShot(PlaceLock));
+            StartCoroutine(hideLock(PlaceLock));
         }
     }
 
@@ -528,7 +528,7 @@ public class WeaponSelect : NetworkBehaviour
             SlowButton.color = buttonColor;
             KnockButton.color = buttonColor;
             PlaceButton.color = buttonColor;
-            SpeedButton.color = buttonColor2;
+            SpeedButton.color = selectedButtonColor;
             AbsorbButton.color = buttonColor;
             ReflectButton.color = buttonColor;
             LifeButton.color = buttonColor;
@@ -537,7 +537,7 @@ public class WeaponSelect : NetworkBehaviour
             CmdShieldSelected("shield1", "speed", "utility");
         }else {
             SpeedLock.SetActive(true);
-            StartCoroutine(lockShot(SpeedLock));
+            StartCoroutine(hideLock(SpeedLock));
         }
     }
 
@@ -550,7 +550,7 @@ public class WeaponSelect : NetworkBehaviour
             KnockButton.color = buttonColor;
             PlaceButton.color = buttonColor;
             SpeedButton.color = buttonColor;
-            AbsorbButton.color = buttonColor2;
+            AbsorbButton.color = selectedButtonColor;
             ReflectButton.color = buttonColor;
             LifeButton.color = buttonColor;
             CloneButton.color = buttonColor;
@@ -558,7 +558,7 @@ public class WeaponSelect : NetworkBehaviour
             CmdShieldSelected("shield3", "absorb", "offensive");
         }else {
             AbsorbLock.SetActive(true);
-            StartCoroutine(lockShot(AbsorbLock));
+            StartCoroutine(hideLock(AbsorbLock));
         }
     }
 
@@ -572,14 +572,14 @@ public class WeaponSelect : NetworkBehaviour
             PlaceButton.color = buttonColor;
             SpeedButton.color = buttonColor;
             AbsorbButton.color = buttonColor;
-            ReflectButton.color = buttonColor2;
+            ReflectButton.color = selectedButtonColor;
             LifeButton.color = buttonColor;
             CloneButton.color = buttonColor;
 
             CmdShieldSelected("shield1", "reflect", "offensive");
         }else {
             ReflectorLock.SetActive(true);
-            StartCoroutine(lockShot(ReflectorLock));
+            StartCoroutine(hideLock(ReflectorLock));
         }
     }
 
@@ -594,13 +594,13 @@ public class WeaponSelect : NetworkBehaviour
             SpeedButton.color = buttonColor;
             AbsorbButton.color = buttonColor;
             ReflectButton.color = buttonColor;
-            LifeButton.color = buttonColor2;
+            LifeButton.color = selectedButtonColor;
             CloneButton.color = buttonColor;
 
             CmdShieldSelected("shield2", "life", "defensive");
         }else {
             LifeLock.SetActive(true);
-            StartCoroutine(lockShot(LifeLock));
+            StartCoroutine(hideLock(LifeLock));
         }
     }
 
@@ -616,12 +616,12 @@ public class WeaponSelect : NetworkBehaviour
             AbsorbButton.color = buttonColor;
             ReflectButton.color = buttonColor;
             LifeButton.color = buttonColor;
-            CloneButton.color = buttonColor2;
+            CloneButton.color = selectedButtonColor;
 
             CmdShieldSelected("shield2", "clone", "utility");
         }else {
             CloneLock.SetActive(true);
-            StartCoroutine(lockShot(CloneLock));
+            StartCoroutine(hideLock(CloneLock));
         }
     }
 
@@ -767,19 +767,19 @@ public class WeaponSelect : NetworkBehaviour
         RpcShieldAlive();
 
         //Janky workaround
-        string multName = CurrentShieldName;
+        string shieldPostName = CurrentShieldName;
 
-        if (CurrentShieldName == "slow"){multName = "slower";}
+        if (CurrentShieldName == "slow"){shieldPostName = "slower";}
         if (CurrentShieldName == "place"){GetComponent<PlayerStats>().trueName = "Placeable";}
         GetComponent<PlayerStats>().SpawnImmune();
 
         WWWForm formShield = new WWWForm();
-        formShield.AddField("shieldPost", multName);
-        WWW shieldWWW = new WWW(ShieldLoginURL, formShield);
+        formShield.AddField("shieldPost", shieldPostName);
+        WWW shieldWWW = new WWW(ShieldDataURL, formShield);
 
         WWWForm formGun = new WWWForm();
         formGun.AddField("gunPost", CurrentWeapon);
-        WWW gunWWW = new WWW(GunLoginURL,formGun);
+        WWW gunWWW = new WWW(GunDataURL,formGun);
 
         GameObject.Find("_GameManager").GetComponent<GameManager>().NameTagUpdate();
     }
@@ -951,12 +951,12 @@ public class WeaponSelect : NetworkBehaviour
     [ClientRpc]
     public void RpcShieldSelected(string sName, string sType, string sClass)
     {
-        foreach (GameObject Shield in Shields)
+        foreach (GameObject shield in Shields)
         {
-            if (Shield.name == sType)
+            if (shield.name == sType)
             {
-                Shield.SetActive(true);
-                Shield.transform.GetChild(0).gameObject.name = sName;
+                shield.SetActive(true);
+                shield.transform.GetChild(0).gameObject.name = sName;
 
                 ShieldHand.changeShield(sType);
 
@@ -970,12 +970,12 @@ public class WeaponSelect : NetworkBehaviour
 
                         if (utilityShields[p] == sName)
                         {
-                            Shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[p];
+                            shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[p];
 
                         }
                     }
 
-                    Shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[1];
+                    shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[1];
 
                 }
 
@@ -985,13 +985,13 @@ public class WeaponSelect : NetworkBehaviour
                     {
                         if (offensiveShields[p] == sName)
                         {
-                            Shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[p];
+                            shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[p];
 
 
                         }
                     }
 
-                    Shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[0];
+                    shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[0];
 
                 }
 
@@ -1005,19 +1005,19 @@ public class WeaponSelect : NetworkBehaviour
                     {
                         if (defensiveShields[p] == sName)
                         {
-                            Shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[p];
+                            shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[p];
 
                         }
                     }
 
-                    Shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[3];
+                    shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[3];
 
                 }
 
                 if (sClass == "dummy")
                 {
-                    Shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[3];
-                    Shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[3];
+                    shield.transform.GetChild(1).GetComponent<MeshRenderer>().material = Colors[3];
+                    shield.transform.GetChild(2).GetComponent<MeshRenderer>().material = Colors[3];
 
                     if (isLocalPlayer)
                     {
@@ -1031,7 +1031,7 @@ public class WeaponSelect : NetworkBehaviour
             }
             else
             {
-                if(Shield.activeInHierarchy){Shield.SetActive(false);}
+                if(shield.activeInHierarchy){shield.SetActive(false);}
             }
         }
     }
@@ -1055,13 +1055,13 @@ public class WeaponSelect : NetworkBehaviour
 		}
 	}
 
-	public void showDeployButton(bool cD)
+	public void showDeployButton(bool deployable)
 	{
         if (isLocalPlayer)
         {
-            canDeploy = cD; 
+            canDeploy = deployable; 
         }
-        if (isLocalPlayer && cD == true)
+        if (isLocalPlayer && deployable == true)
 		{
 			DeployButton.SetActive (true);
 		}

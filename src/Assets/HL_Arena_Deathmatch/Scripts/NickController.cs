@@ -59,7 +59,7 @@ public class NickController : MonoBehaviour {
 
     public int speedCharges = 0;
 
-    bool isRunning = false;
+    bool isSpeedChanged = false;
 
     public Camera playerCam;
 
@@ -134,16 +134,16 @@ public class NickController : MonoBehaviour {
             if(applyRecoil < 2)
             {
                 float horizontalRotationValue = Input.GetAxisRaw("Mouse X") * mouseSensitivity;
-                float horizontalRotationValueZ = horizontalRecoilAmount * Time.deltaTime;
+                float horizontalRecoil = horizontalRecoilAmount * Time.deltaTime;
 
-                horizontalRotationValue = horizontalRotationValue + horizontalRotationValueZ;
+                horizontalRotationValue = horizontalRotationValue + horizontalRecoil;
 
                 transform.Rotate(0, horizontalRotationValue + horizontalRotation, 0);
                 horizontalRotation = 0;
 
                 verticalRotation -= Input.GetAxisRaw("Mouse Y") * mouseSensitivity;
-                float verticalRotationValueZ = verticalRecoilAmount * Time.deltaTime;
-                verticalRotation = verticalRotation - verticalRotationValueZ;
+                float verticalRecoil = verticalRecoilAmount * Time.deltaTime;
+                verticalRotation = verticalRotation - verticalRecoil;
 
                 verticalRotation = Mathf.Clamp(verticalRotation, -upDownRange, upDownRange);
                 playerCam.transform.localRotation = Quaternion.Euler(verticalRotation, 0, 0);
@@ -165,8 +165,8 @@ public class NickController : MonoBehaviour {
 
         if (cc.isGrounded == true || isJump == true)
         {
-            float gravityZ = Physics.gravity.y * jumpGravityMultiplier;
-            verticalVelocity = verticalVelocity + gravityZ * Time.deltaTime;
+            float gravity = Physics.gravity.y * jumpGravityMultiplier;
+            verticalVelocity = verticalVelocity + gravity * Time.deltaTime;
         }
 
         if (Input.GetButtonDown("Jump"))
@@ -179,9 +179,9 @@ public class NickController : MonoBehaviour {
             }
             else
             {
-                Vector3 p1 = new Vector3(transform.position.x, transform.position.y - cc.height / 2, transform.position.z);
+                Vector3 feet = new Vector3(transform.position.x, transform.position.y - cc.height / 2, transform.position.z);
                 RaycastHit hit;
-                if (Physics.Raycast(p1, new Vector3(0, -1, 0), out hit, jumpRayMaxDist))
+                if (Physics.Raycast(feet, new Vector3(0, -1, 0), out hit, jumpRayMaxDist))
                 {
                     if (canControl == true)
                     {
@@ -315,7 +315,7 @@ public class NickController : MonoBehaviour {
             playerAnim.SetBool("isSidding", false);
         }
 
-        if(isRunning)
+        if(isSpeedChanged)
         {
             if(changeDuration > 0)
             {
@@ -326,7 +326,7 @@ public class NickController : MonoBehaviour {
             else
             {
                 movementSpeed = originalMoveSpeed;
-                isRunning = false;
+                isSpeedChanged = false;
             }
         }
     }
@@ -335,10 +335,10 @@ public class NickController : MonoBehaviour {
     {
         changeSpeed = newSpeed;
         changeDuration = dur;
-        isRunning = true;
+        isSpeedChanged = true;
 
         increaseFOV = true;
-        StartCoroutine(speed3Timer());
+        StartCoroutine(speedBoostTimer());
     }
 
     private void OnTriggerEnter(Collider col)
@@ -353,7 +353,7 @@ public class NickController : MonoBehaviour {
 
     }
 
-    IEnumerator jmp()
+    IEnumerator jumpDelay()
     {     
         yield return new WaitForSeconds(0.5F);       
     }
@@ -363,9 +363,9 @@ public class NickController : MonoBehaviour {
         if (cc.isGrounded)
             return true;
 
-        Vector3 p1 = new Vector3(transform.position.x, transform.position.y - cc.height / 2, transform.position.z);
+        Vector3 feet = new Vector3(transform.position.x, transform.position.y - cc.height / 2, transform.position.z);
         RaycastHit hit;
-        if (Physics.Raycast(p1, new Vector3(0, -1, 0), out hit, 0.2f))
+        if (Physics.Raycast(feet, new Vector3(0, -1, 0), out hit, 0.2f))
         {
 
             cc.Move(new Vector3(0, -hit.distance, 0));
@@ -381,7 +381,7 @@ public class NickController : MonoBehaviour {
         changeSpeed = -4;
         changeDuration = 2;
         decreaseFOV = true;
-        isRunning = true;
+        isSpeedChanged = true;
         StartCoroutine(slowerTimer());
 
     }
@@ -398,7 +398,7 @@ public class NickController : MonoBehaviour {
         changeSpeed = 4;
         changeDuration = 2;
         increaseFOV = true;
-        isRunning = true;
+        isSpeedChanged = true;
         StartCoroutine(speedTimer());
 
     }
@@ -459,21 +459,21 @@ public class NickController : MonoBehaviour {
                     increaseFOV = true;
                     changeSpeed = 7;
                     changeDuration = 1;
-                    isRunning = true;
+                    isSpeedChanged = true;
                     StartCoroutine(speedChargeCooldown());
-                    StartCoroutine(speed2Timer());
+                    StartCoroutine(speedChargeTimer());
                 }
             }
         }
     }
 
-    IEnumerator speed2Timer()
+    IEnumerator speedChargeTimer()
     {
         yield return new WaitForSeconds(1);
         normalFOV = true;
     }
 
-    IEnumerator speed3Timer()
+    IEnumerator speedBoostTimer()
     {
         yield return new WaitForSeconds(3);
         normalFOV = true;

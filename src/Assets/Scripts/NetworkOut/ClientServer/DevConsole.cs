@@ -30,33 +30,33 @@ public class DevConsole : NetworkBehaviour
     }
 
     [Server]
-    void CommandConfig(string cc, bool secondd)
+    void CommandConfig(string part, bool isSecond)
     {
         if (gameObject.name == "@devone" || gameObject.name == "@devone2" || gameObject.name == "@devone3" || gameObject.name == "@devone4" || gameObject.name == "@devone5" || gameObject.name == "@ModeratorOne" || gameObject.name == "@ModeratorTwo" || gameObject.name == "@ModeratorThree")
         {
-            if (!secondd)
+            if (!isSecond)
             {
                 firstP = string.Empty;
                 secondP = string.Empty;
-                firstP = cc;
+                firstP = part;
             }
             else
             {
-                secondP = cc;
+                secondP = part;
                 ExecuteCommand(firstP, secondP);
             }
         }
         if (gameObject.name == "~devone" || gameObject.name == "~devone2" || gameObject.name == "~devone3" || gameObject.name == "~devone4" || gameObject.name == "~devone5" || gameObject.name == "~ModeratorOne" || gameObject.name == "~ModeratorTwo" || gameObject.name == "~ModeratorThree")
         {
-            if (!secondd)
+            if (!isSecond)
             {
                 firstP = string.Empty;
                 secondP = string.Empty;
-                firstP = cc;
+                firstP = part;
             }
             else
             {
-                secondP = cc;
+                secondP = part;
                 ExecuteCommand(firstP, secondP);
             }
         }
