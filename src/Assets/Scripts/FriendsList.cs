@@ -34,8 +34,8 @@ public class FriendsList : NetworkBehaviour {
 	}
 
 	[Command]
-	void CmdSendMMName(string nme){
-		name = nme;
+	void CmdSendMMName(string playerName){
+		name = playerName;
 	}
 	void Update(){
 		if (getFriends) {
@@ -45,9 +45,9 @@ public class FriendsList : NetworkBehaviour {
 	}
 	[Command]
 	public void CmdGetFriends(){
-		StartCoroutine (GetF ());
+		StartCoroutine (FetchFriends ());
 	}
-	IEnumerator GetF(){
+	IEnumerator FetchFriends(){
 		WWWForm form = new WWWForm ();
 		form.AddField ("usernamePost", gameObject.name);
 		WWW www = new WWW (FriendURL, form);
@@ -69,9 +69,9 @@ public class FriendsList : NetworkBehaviour {
 	}
 	[Command]
 	void CmdRefresh(){
-		StartCoroutine (RRefresh ());
+		StartCoroutine (FetchServers ());
 	}
-	IEnumerator RRefresh(){
+	IEnumerator FetchServers(){
 		string RefreshURL = "http://games.example/GetServers.php";
 
 		WWWForm form2 = new WWWForm ();
@@ -96,25 +96,25 @@ public class FriendsList : NetworkBehaviour {
 			serverEntries = serverInfo.Split ('^');
 
 			int counter = 0;
-			foreach (string onePerson in serverEntries) {
-				if (onePerson != string.Empty) {
+			foreach (string serverEntry in serverEntries) {
+				if (serverEntry != string.Empty) {
 					counter = counter + 1;
 				}
-				string[] tempArray = onePerson.Split ('~');
-				foreach (string newStr in tempArray) {
-					eachServer.Add (newStr);
+				string[] fields = serverEntry.Split ('~');
+				foreach (string field in fields) {
+					eachServer.Add (field);
 				}
 			}
 			int alternate = 0;
-			foreach (string smallline in eachServer) {
+			foreach (string field in eachServer) {
 				if (alternate == 0) {
-					serverPorts.Add (smallline);
+					serverPorts.Add (field);
 					alternate = 1;
 				} else if (alternate == 1) {
-					serverNames.Add (smallline);
+					serverNames.Add (field);
 					alternate = 2;
 				} else if (alternate == 2) {
-					serverPlayers.Add (smallline);
+					serverPlayers.Add (field);
 					alternate = 0;
 				}
 			}
@@ -125,17 +125,17 @@ public class FriendsList : NetworkBehaviour {
 	private void InfoToUI(int counter){
 		serverContent = GameObject.Find("Content");
 		serverSlots = serverContent.GetComponent<Slots>().AllServerSlots;
-		foreach(GameObject y in serverSlots){
-			y.SetActive (false);
+		foreach(GameObject slot in serverSlots){
+			slot.SetActive (false);
 		}
 
-		for(int iy = counter ; iy > 0 ; iy--){
+		for(int i = counter ; i > 0 ; i--){
 
-			GameObject foundSlot = serverSlots[counter - iy];
+			GameObject foundSlot = serverSlots[counter - i];
 			foundSlot.SetActive (true);
-			foundSlot.name = iy.ToString();
-			foundSlot.GetComponent<ServerInfo> ().Infos (serverNames[iy - 1], serverPlayers[iy - 1], 1);
-			foundSlot.GetComponentInChildren<Button>().gameObject.name = serverPorts[iy -1];
+			foundSlot.name = i.ToString();
+			foundSlot.GetComponent<ServerInfo> ().Infos (serverNames[i - 1], serverPlayers[i - 1], 1);
+			foundSlot.GetComponentInChildren<Button>().gameObject.name = serverPorts[i -1];
 		}
 	}
 }

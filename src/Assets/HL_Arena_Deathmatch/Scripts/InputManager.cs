@@ -57,10 +57,10 @@ public class InputManager : MonoBehaviour {
 
     public void MainMenu()
     {
-        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().DDLNM();
+        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().KeepLoginNetworkMan();
         NetworkManager.singleton.StopClient();
         SceneManager.LoadScene("MainMenu");
-        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().Rec();
+        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().Reconnect();
       
     }
 
@@ -156,26 +156,26 @@ public class InputManager : MonoBehaviour {
 
     public void AbsorbCharge(string currentWeapon, int chargeNum)
     {
-        int DamageBonus = 5 * chargeNum;
+        int damageBonus = 5 * chargeNum;
 
-        if(currentWeapon == "pistol" && pistolShoot.bonusDamage < DamageBonus)
+        if(currentWeapon == "pistol" && pistolShoot.bonusDamage < damageBonus)
         {
-            pistolShoot.bonusDamage = pistolShoot.bonusDamage + DamageBonus;
+            pistolShoot.bonusDamage = pistolShoot.bonusDamage + damageBonus;
         }
 
-        if (currentWeapon == "shotgun" && shotgunShoot.bonusDamage < DamageBonus)
+        if (currentWeapon == "shotgun" && shotgunShoot.bonusDamage < damageBonus)
         {
-            shotgunShoot.bonusDamage = shotgunShoot.bonusDamage + DamageBonus;
+            shotgunShoot.bonusDamage = shotgunShoot.bonusDamage + damageBonus;
         }
 
-        if (currentWeapon == "lmg" && lmgShoot.bonusDamage < DamageBonus)
+        if (currentWeapon == "lmg" && lmgShoot.bonusDamage < damageBonus)
         {
-            lmgShoot.bonusDamage = lmgShoot.bonusDamage + DamageBonus;
+            lmgShoot.bonusDamage = lmgShoot.bonusDamage + damageBonus;
         }
 
-        if (currentWeapon == "smg" && smgShoot.bonusDamage < DamageBonus)
+        if (currentWeapon == "smg" && smgShoot.bonusDamage < damageBonus)
         {
-            smgShoot.bonusDamage = smgShoot.bonusDamage + DamageBonus;
+            smgShoot.bonusDamage = smgShoot.bonusDamage + damageBonus;
         }
     }
 

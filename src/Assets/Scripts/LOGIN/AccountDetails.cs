@@ -72,12 +72,12 @@ public class AccountDetails : MonoBehaviour
         Application.Quit();
     }
 
-    public void DDLNM()
+    public void KeepLoginNetworkMan()
     {
         DontDestroyOnLoad(loginNMGO);
     }
 
-    public void Rec()
+    public void Reconnect()
     {
         StartCoroutine(ReconnectMainMenu());
     }

@@ -12,73 +12,73 @@ public class JoinServer : MonoBehaviour
         Destroy(GameObject.Find("_MainMenuManager"));
         NetworkManager.singleton.StopClient();
 
-        string nameS = this.gameObject.name;
+        string portName = this.gameObject.name;
 
-        if(nameS == "8888")
+        if(portName == "8888")
         {
             ServerDets(8888);
         }
 
-        if (nameS == "8886")
+        if (portName == "8886")
         {
             ServerDets(8886);
         }
 
-        if (nameS == "8885")
+        if (portName == "8885")
         {
             ServerDets(8885);
         }
 
-        if (nameS == "8884")
+        if (portName == "8884")
         {
             ServerDets(8884);
         }
 
-        if (nameS == "8883")
+        if (portName == "8883")
         {
             ServerDets(8883);
         }
        
-        if (nameS == "8882")
+        if (portName == "8882")
         {
             ServerDets(8882);
         }
 
-        if (nameS == "8788")
+        if (portName == "8788")
         {
             ServerDets(8788);
         }
 
-        if (nameS == "8786")
+        if (portName == "8786")
         {
             ServerDets(8786);
         }
 
-        if (nameS == "8785")
+        if (portName == "8785")
         {
             ServerDets(8785);
         }
 
-        if (nameS == "8784")
+        if (portName == "8784")
         {
             ServerDets(8784);
         }
 
-        if (nameS == "8783")
+        if (portName == "8783")
         {
             ServerDets(8783);
         }
 
-        if (nameS == "8782")
+        if (portName == "8782")
         {
             ServerDets(8782);
         }
     }
 
-    void ServerDets(int portI)
+    void ServerDets(int port)
     {
         AccountDetails accDetails = GameObject.Find("_AccountDetails").GetComponent<AccountDetails>();
-        accDetails.serverPort = portI;
+        accDetails.serverPort = port;
         accDetails.waitToLoad();
         SceneManager.LoadScene("Loading");
     }

@@ -161,7 +161,7 @@ public class LoginNetworkMan : NetworkManager {
         ChangeActivity(pID, "offline", "menu");
     }
 
-    public void DC()
+    public void Disconnect()
     {
         NetworkManager.singleton.StopClient();
     }

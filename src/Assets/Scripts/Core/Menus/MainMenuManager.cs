@@ -106,7 +106,7 @@ public class MainMenuManager : MonoBehaviour
     {
         GameObject net = GameObject.FindGameObjectWithTag("netMan");
         LoginNetworkMan loginMan = net.GetComponent<LoginNetworkMan>();
-        loginMan.DC();
+        loginMan.Disconnect();
 
         Destroy(GameObject.Find("_AccountDetails"));
         GameObject menu = GameObject.FindGameObjectWithTag("loginPlayer");

@@ -43,10 +43,10 @@ public class SpecInput : MonoBehaviour {
 
 	public void MainMenu()
 	{
-		GameObject.Find ("_AccountDetails").GetComponent<AccountDetails> ().DDLNM ();
+		GameObject.Find ("_AccountDetails").GetComponent<AccountDetails> ().KeepLoginNetworkMan ();
 		NetworkManager.singleton.StopClient ();
 		SceneManager.LoadScene ("MainMenu");
-		GameObject.Find ("_AccountDetails").GetComponent<AccountDetails> ().Rec ();
+		GameObject.Find ("_AccountDetails").GetComponent<AccountDetails> ().Reconnect ();
 	}
 
 	public void ControlInput(bool canTheyControl, bool movement)

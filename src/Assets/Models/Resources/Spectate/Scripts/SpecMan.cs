@@ -62,16 +62,16 @@ public class SpecMan : NetworkBehaviour {
 		}
 
 		if (Input.GetKeyDown (KeyCode.Alpha1) && isLocalPlayer && specController.canControl) {
-			SpecCam (1);
+			FollowPlayer (1);
 		}
 		if (Input.GetKeyDown (KeyCode.Alpha2) && isLocalPlayer && specController.canControl) {
-			SpecCam (2);
+			FollowPlayer (2);
 		}
 		if (Input.GetKeyDown (KeyCode.Alpha3) && isLocalPlayer && specController.canControl) {
-			SpecCam (3);
+			FollowPlayer (3);
 		}
 		if (Input.GetKeyDown (KeyCode.Alpha4) && isLocalPlayer && specController.canControl) {
-			SpecCam (4);
+			FollowPlayer (4);
 		}
 		if ((Input.GetKeyDown (KeyCode.Space) || Input.GetMouseButton(0)) && isLocalPlayer) {
 			if (currentSpecCamNum != 0 && specController.canControl) {
@@ -85,7 +85,7 @@ public class SpecMan : NetworkBehaviour {
 		}
 	}
 
-	void SpecCam(int playerNum)
+	void FollowPlayer(int playerNum)
 	{
 		if (playerNum == 1 && currentSpecCamNum != 1) {
 			string playerName = GameObject.Find ("_GameManager").GetComponent<GameManager> ().GreenName01;

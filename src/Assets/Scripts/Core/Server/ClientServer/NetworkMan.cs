@@ -215,10 +215,10 @@ public class NetworkMan : NetworkManager
     IEnumerator DisconnectScreenBackToMenu()
     {
         yield return new WaitForSeconds(2f);
-        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().DDLNM();
+        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().KeepLoginNetworkMan();
         NetworkManager.singleton.StopClient();
         SceneManager.LoadScene("MainMenu");
-        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().Rec();
+        GameObject.Find("_AccountDetails").GetComponent<AccountDetails>().Reconnect();
     }
 
     public override void OnServerDisconnect(NetworkConnection conn)
@@ -233,11 +233,11 @@ public class NetworkMan : NetworkManager
         }
 
         Debug.Log("Client disconnected");
-        string newPId = conn.playerControllers.Count > 0 ? conn.playerControllers[0].gameObject.name : string.Empty;
+        string playerName = conn.playerControllers.Count > 0 ? conn.playerControllers[0].gameObject.name : string.Empty;
 
-        if (newPId.Contains("@"))
+        if (playerName.Contains("@"))
         {
-            GameObject player = GameObject.Find(newPId);
+            GameObject player = GameObject.Find(playerName);
             player.GetComponent<PlayerStats>().CallRpcKillPlaceAble();
             bool red = player.GetComponent<PlayerFlag>().isRed;
             bool blue = player.GetComponent<PlayerFlag>().isBlue;
@@ -254,7 +254,7 @@ public class NetworkMan : NetworkManager
                 }
             }
 
-            GameObject.Find("_GameManager").GetComponent<GameManager>().RemovePlayerFromPlayerGOs(newPId);
+            GameObject.Find("_GameManager").GetComponent<GameManager>().RemovePlayerFromPlayerGOs(playerName);
 
             if (red == true)
             {
@@ -272,16 +272,16 @@ public class NetworkMan : NetworkManager
         StartCoroutine(DecreasePlayerCount());
         base.OnServerDisconnect(conn);
         Debug.Log("Client disconnected");
-        StartCoroutine(offlineTimer(newPId));
+        StartCoroutine(offlineTimer(playerName));
     }
 
     IEnumerator DecreasePlayerCount()
     {
-        string PRURL = "http://gameservice.example/PlayerCount2.php";
-        WWWForm formPR = new WWWForm();
-        formPR.AddField("serverPost", serverName);
-        WWW result = new WWW(PRURL, formPR);
-        yield return result;
+        string PlayerCountURL = "http://gameservice.example/PlayerCount2.php";
+        WWWForm form = new WWWForm();
+        form.AddField("serverPost", serverName);
+        WWW www = new WWW(PlayerCountURL, form);
+        yield return www;
     }
 
     public override void OnServerConnect(NetworkConnection conn)
@@ -302,11 +302,11 @@ public class NetworkMan : NetworkManager
     {
         string serverName = GameObject.Find("_NetworkManager").GetComponent<NetworkMan>().serverName;
 
-        string PADDURL = "http://gameservice.example/PlayerCount.php";
-        WWWForm formPADD = new WWWForm();
-        formPADD.AddField("serverPost", serverName);
-        WWW inPC = new WWW(PADDURL, formPADD);
-        yield return inPC;
+        string PlayerCountURL = "http://gameservice.example/PlayerCount.php";
+        WWWForm form = new WWWForm();
+        form.AddField("serverPost", serverName);
+        WWW www = new WWW(PlayerCountURL, form);
+        yield return www;
     }
 
     public void ChangeActivity(string usern, string activity, string cAct)
@@ -320,23 +320,23 @@ public class NetworkMan : NetworkManager
 
     IEnumerator offlineTimer(string pID)
     {
-        string newPId = pID.Trim('@', '~');
+        string accountName = pID.Trim('@', '~');
         yield return new WaitForSeconds(7f);
-        ChangeActivity(newPId, "offline", "ingame");
+        ChangeActivity(accountName, "offline", "ingame");
     }
 
     IEnumerator SetupConnectedPlayerOnServer(NetworkConnection conn)
     {
         yield return new WaitForSeconds(1f);
-        string pID = conn.playerControllers[0].gameObject.name;
-        GameObject helloPlayer = GameObject.Find(pID);
+        string playerName = conn.playerControllers[0].gameObject.name;
+        GameObject player = GameObject.Find(playerName);
         GameManager gameMan = GameObject.Find("_GameManager").GetComponent<GameManager>();
 
         gameMan.ServerUpdateAllPlayersWeaponandShield();
 
         if (spawnMode == "player")
         {
-            gameMan.playerGOs.Add(helloPlayer);
+            gameMan.playerGOs.Add(player);
         }
     }
 
