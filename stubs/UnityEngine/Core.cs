@@ -197,8 +197,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Engine.Method(GetType(), methodName, value == null ? 0 : 1);
-            return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
+            Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
+            co.method = methodName;
+            return co;
         }
+
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
     }
 
     public class YieldInstruction { }
@@ -207,6 +211,7 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
+        internal string method;
         internal double until;
         internal int frame;
         internal bool done;

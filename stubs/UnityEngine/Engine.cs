@@ -251,6 +251,13 @@ namespace UnityEngine
             return co;
         }
 
+        /// <summary>Ends the owner's coroutines started by this method name.</summary>
+        internal static void StopCoroutines(MonoBehaviour owner, string method)
+        {
+            foreach (Coroutine co in coroutines)
+                if (co.owner == owner && co.method == method) co.done = true;
+        }
+
         static void Advance(Coroutine co)
         {
             bool more;

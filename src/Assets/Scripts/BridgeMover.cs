@@ -22,8 +22,12 @@ public class BridgeMover : MonoBehaviour {
 		if (goOut) {
 			moveOut = true;
 			EndCap.SetActive(false);
+			StopCoroutine ("OutFalse");
+			StartCoroutine ("OutFalse");
 		} else {
 			moveIn = true;
+			StopCoroutine ("InFalse");
+			StartCoroutine ("InFalse");
 		}
 	}
 
@@ -48,8 +52,6 @@ public class BridgeMover : MonoBehaviour {
 				EndPieces.transform.localPosition = new Vector3 (0, curPosEnd.y, curPosEnd.z);
 				moveOut = false;
 			}
-				
-			StartCoroutine ("OutFalse");
 		}
 
 		if (moveIn) {
@@ -73,8 +75,6 @@ public class BridgeMover : MonoBehaviour {
 				EndCap.SetActive(true);
 				moveIn = false;
 			}
-
-			StartCoroutine ("InFalse");
 		}
 	}
 

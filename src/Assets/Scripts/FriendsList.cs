@@ -52,6 +52,9 @@ public class FriendsList : NetworkBehaviour {
 		form.AddField ("usernamePost", gameObject.name);
 		WWW www = new WWW (FriendURL, form);
 		yield return www;
+		if (!string.IsNullOrEmpty (www.error)) { //failed: no list to send
+			yield break;
+		}
 
 		RpcReceiveFriends (www.text);
 	}
@@ -79,6 +82,9 @@ public class FriendsList : NetworkBehaviour {
 
 		WWW www2 = new WWW (RefreshURL, form2);
 		yield return www2;
+		if (!string.IsNullOrEmpty (www2.error)) { //failed: the clients keep the list they have
+			yield break;
+		}
 
 		RpcGetServers (www2.text);
 	}

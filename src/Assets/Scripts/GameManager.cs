@@ -163,6 +163,7 @@ public class GameManager : NetworkBehaviour
     {
         string nameAdd = "@" + playerName;
         GameObject obj = playerGOs.Find(p => p.name == nameAdd);
+        if (obj == null) return; //no such player here
         
         NetworkIdentity nid = obj.GetComponent<NetworkIdentity>();
         nid.connectionToClient.Disconnect();
@@ -252,6 +253,7 @@ public class GameManager : NetworkBehaviour
     {
         string nameAdd = "@" + playerName;
         GameObject obj = playerGOs.Find(p => p.name == nameAdd);
+        if (obj == null) return; //no such player here
         obj.GetComponent<PlayerFlag>().switchTeam();
         ColorForAll();
 

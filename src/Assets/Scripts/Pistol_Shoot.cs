@@ -347,6 +347,7 @@ public class Pistol_Shoot : NetworkBehaviour {
     }
     public void noGun() {
         shootRay2 = false;
+        waitToShootB2 = false;
         canShoot = false;
         canReload = false;
         noShoot = false;

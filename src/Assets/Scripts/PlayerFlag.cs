@@ -142,6 +142,7 @@ public class PlayerFlag : NetworkBehaviour {
 	[Command]
 	public void CmdPickupDroppedFlag(bool isBlueFlag){
 		if(isBlueFlag){//if true is blue flag
+			if(GameObject.Find ("Blue Flag(Clone)") == null) return; //already picked up or sent home
 			DroppedFlag droppedFlag = GameObject.Find ("Blue Flag(Clone)").GetComponent<DroppedFlag> ();//find dropped blue flag
 			bool redeemed = droppedFlag.redeem ();//carryout redeem function in dropped flag script (check if flag for pickup)
 			Debug.Log ("Reedeem: " + redeemed);//debug to tell if we can pick it up on server
@@ -165,6 +166,7 @@ public class PlayerFlag : NetworkBehaviour {
 			}
 
 		}else if(!isBlueFlag){//if rue is false (check for red flag)
+			if(GameObject.Find ("Red Flag(Clone)") == null) return; //already picked up or sent home
 			DroppedFlag droppedFlag = GameObject.Find ("Red Flag(Clone)").GetComponent<DroppedFlag> ();//find red dropped flag
 			bool redeemed = droppedFlag.redeem ();//carry out redeem function for dropped script
 			Debug.Log ("Reedeem: " + redeemed);//debug for server log
@@ -237,14 +239,14 @@ public class PlayerFlag : NetworkBehaviour {
 	[ClientRpc]
 	public void RpcDropFlag(Vector3 dropPos){//function to drop when player died
 		if(isRed){//player is red
-			dFlag = Instantiate (BlueDroppedFlag, dropPos, Quaternion.identity);//spwan dropped blue flag at given position
+			if(!isServer) dFlag = Instantiate (BlueDroppedFlag, dropPos, Quaternion.identity);//spwan dropped blue flag at given position (a host has the server's)
 			if(isLocalPlayer){//player is local player give dropped flag them name
 				dFlag.GetComponent<DroppedFlag>().pName = this.gameObject.name;//give the dropped flag the players name tag
 			}
 			GameObject.Find ("Red Flag").GetComponent<FlagManager> ().GroundFlagUI(true);//tell both sides someone has dropped the opponents flag
 
 		}else if(isBlue){//player is blue spawn red dropped flag
-			dFlag = Instantiate (RedDroppedFlag, dropPos, Quaternion.identity);//spawn dropped red flag
+			if(!isServer) dFlag = Instantiate (RedDroppedFlag, dropPos, Quaternion.identity);//spawn dropped red flag (a host has the server's)
 			if(isLocalPlayer){//player is local player give dropped flag them name
 				dFlag.GetComponent<DroppedFlag>().pName = this.gameObject.name;//give the dropped flag the players name tag
 			}
@@ -296,6 +298,8 @@ public class PlayerFlag : NetworkBehaviour {
 	public void RpcResetCarryFlag(){
 		BlueCarryFlag.SetActive(false);//hide all the flags
 		RedCarryFlag.SetActive(false);
+		BlueCarryFlagFP.SetActive(false);
+		RedCarryFlagFP.SetActive(false);
 	}
 	//////////// End of color swap and flag spawn /////////////////////
 

@@ -135,10 +135,10 @@ public class PlayerStats : NetworkBehaviour{
 				}
 
 			}
+		}
 
-			if(clonerCharges > 1){ //cant have more then 1
-				clonerCharges=1;
-			}
+		if(clonerCharges > 1){ //cant have more then 1
+			clonerCharges=1;
 		}
 		if (runTimer){
 			timer += Time.deltaTime;
@@ -282,7 +282,7 @@ public class PlayerStats : NetworkBehaviour{
 						if(hitBy.Key != playerID) {
 							PlayerStats assister = GameObject.Find(hitBy.Key).GetComponent<PlayerStats>();
 							assister.kills = assister.kills + 1;
-							stats.clonerCharges = stats.clonerCharges + 1;
+							assister.clonerCharges = assister.clonerCharges + 1;
 							assister.RpcShowAssistInd();
 						}
 					}

@@ -137,7 +137,8 @@ public class WeaponSelect : NetworkBehaviour
         yield return getGP;
         Debug.Log(getGP.text);
 
-        int numOfGames = int.Parse(getGP.text);
+        int numOfGames;
+        int.TryParse(getGP.text, out numOfGames); //a failed request counts as no games: the first tier
 
         //SHIELDS
         if (numOfGames >= 0)
@@ -675,7 +676,7 @@ public class WeaponSelect : NetworkBehaviour
             KarlCam.enabled = true; 	
 
             // goes up and down - Keep here
-            FPCam.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            FPCam.transform.localRotation = Quaternion.identity;
             GetComponent<NickController>().verticalRotation = 0f;
 
 

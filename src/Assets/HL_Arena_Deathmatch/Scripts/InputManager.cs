@@ -160,22 +160,22 @@ public class InputManager : MonoBehaviour {
 
         if(currentWeapon == "pistol" && pistolShoot.bonusDamage < damageBonus)
         {
-            pistolShoot.bonusDamage = pistolShoot.bonusDamage + damageBonus;
+            pistolShoot.bonusDamage = damageBonus;
         }
 
         if (currentWeapon == "shotgun" && shotgunShoot.bonusDamage < damageBonus)
         {
-            shotgunShoot.bonusDamage = shotgunShoot.bonusDamage + damageBonus;
+            shotgunShoot.bonusDamage = damageBonus;
         }
 
         if (currentWeapon == "lmg" && lmgShoot.bonusDamage < damageBonus)
         {
-            lmgShoot.bonusDamage = lmgShoot.bonusDamage + damageBonus;
+            lmgShoot.bonusDamage = damageBonus;
         }
 
         if (currentWeapon == "smg" && smgShoot.bonusDamage < damageBonus)
         {
-            smgShoot.bonusDamage = smgShoot.bonusDamage + damageBonus;
+            smgShoot.bonusDamage = damageBonus;
         }
     }
 

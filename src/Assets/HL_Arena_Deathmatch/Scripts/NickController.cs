@@ -280,7 +280,7 @@ public class NickController : MonoBehaviour {
 
         if (forwardSpeed > 0 && sideSpeed == 0)
         {
-            speed = speed * sprintMultiplier;
+            speed = new Vector3(speed.x * sprintMultiplier, speed.y, speed.z * sprintMultiplier);
         }
 
         if (cc.enabled == true)
@@ -302,6 +302,7 @@ public class NickController : MonoBehaviour {
             }
             else if (sideSpeed > 0 || sideSpeed < 0)
             {
+                playerAnim.SetBool("isRunning", false);
                 playerAnim.SetBool("isSidding", true);
             }
             else

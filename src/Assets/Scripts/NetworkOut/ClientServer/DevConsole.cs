@@ -15,7 +15,7 @@ public class DevConsole : NetworkBehaviour
         for (int i = 0; i < command.Length; i++)
         {
             char c = command[i];
-            if (c != ' ')
+            if (c != ' ' || i > command.IndexOf(' ')) //the first space ends the command word; the rest is the parameter
             {
                 curCommand = curCommand + c;
             }
@@ -26,7 +26,7 @@ public class DevConsole : NetworkBehaviour
             }
         }
 
-        CommandConfig(curCommand, true);
+        CommandConfig(curCommand.Trim(), true);
     }
 
     [Server]
