@@ -184,6 +184,12 @@ public class Login : NetworkBehaviour {
 
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            RpcError(www.error);
+            yield break;
+        }
+
         if (www.text.Length > 12)
         {
             string loginS = www.text.Substring(0, 13);
